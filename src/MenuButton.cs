@@ -82,7 +82,7 @@ public class MenuButton : MonoBehaviour, UnityEngine.EventSystems.IEventSystemHa
                 break;
 
             case ButtonAction.JoinRegionUS:
-                Feedback.ShowPopup("Connecting to region", 1000);
+                IngameFeedback.instance.ShowFeedback("Connecting to region", 1000);
                 if (PhotonNetwork.connected)
                 {
                     PhotonNetwork.Disconnect();
@@ -91,7 +91,7 @@ public class MenuButton : MonoBehaviour, UnityEngine.EventSystems.IEventSystemHa
                 PhotonNetwork.ConnectToRegion(CloudRegionCode.us, ConnectMenu.instance.GameVersion);
                 break;
             case ButtonAction.JoinRegionEU:
-                Feedback.ShowPopup("Connecting to region", 1000);
+                IngameFeedback.instance.ShowFeedback("Connecting to region", 1000);
                 if (PhotonNetwork.connected)
                 {
                     PhotonNetwork.Disconnect();
@@ -100,7 +100,7 @@ public class MenuButton : MonoBehaviour, UnityEngine.EventSystems.IEventSystemHa
                 PhotonNetwork.ConnectToRegion(CloudRegionCode.eu, ConnectMenu.instance.GameVersion);
                 break;
             case ButtonAction.JoinRegionAS:
-                Feedback.ShowPopup("Connecting to region", 1000);
+                IngameFeedback.instance.ShowFeedback("Connecting to region", 1000);
                 if (PhotonNetwork.connected)
                 {
                     PhotonNetwork.Disconnect();
@@ -161,7 +161,7 @@ public class MenuButton : MonoBehaviour, UnityEngine.EventSystems.IEventSystemHa
             case ButtonAction.JoinTeam:
                 if(VehicleDetector.instance != null && VehicleDetector.instance.CurrentVehicle!=null)
                 {
-                    Feedback.ShowPopup("Exit your Vehicle first!", 1);
+                    IngameFeedback.instance.ShowFeedback("Exit your Vehicle first!", 1);
                     return;
                 }
                 if (GetComponent<TeamPicker>().TeamID == 0)

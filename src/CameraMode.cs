@@ -1,0 +1,7 @@
+public enum CameraMode
+{
+    FPS,
+    ThirdPerson,
+    VehicleChase,
+    HelicopterChase
+}

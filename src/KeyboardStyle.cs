@@ -1,0 +1,4 @@
+public enum KeyboardStyle
+{
+    wasd, zqsd
+}

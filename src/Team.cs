@@ -1,0 +1,5 @@
+[System.Serializable]
+public class Team
+{
+    public string teamName;
+}
