@@ -52,6 +52,7 @@ public static class Host
         Engine.RegisterScene("Desert", MapScene.Build);
         Application.LoadLevel("Main");
         Frame();
+        _ = garter.I;
     }
 
     public static void Frame()

@@ -102,7 +102,6 @@ public static class MainScene
         lobby.QualityLevel = Label("QualityLevel", settings, "");
         Modifier(SettingsModifierType.NextQual, settings);
         lobby.Sensitivity = Modifier(SettingsModifierType.SetSensitivity, settings).gameObject.AddComponent<Slider>();
-        lobby.Sensitivity.minValue = 0.1f;
         lobby.Sensitivity.maxValue = 10f;
         Modifier(SettingsModifierType.SetStyleWASD, settings);
         Modifier(SettingsModifierType.SetStyleZQSD, settings);

@@ -80,7 +80,10 @@ public static class MapScene
         feedback.AddComponent<IngameFeedback>();
         Label("IngameFeedbackText", feedback);
 
-        // TODO: PlayerPrefabs.BuildMapPart(); VehiclePrefabs.BuildMapPart(); EffectPrefabs.BuildMapPart();
+        PlayerPrefabs.BuildHud(Hud);
+        PlayerPrefabs.BuildMapPart();
+        VehiclePrefabs.BuildMapPart();
+        EffectPrefabs.BuildMapPart();
     }
 
     public static void AddPeer(string name, string team)

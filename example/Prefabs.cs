@@ -5,5 +5,6 @@ public static class Prefabs
     {
         MatchPrefabs.Build();
         PlayerPrefabs.Build();
+        EffectPrefabs.Build();
     }
 }

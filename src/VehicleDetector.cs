@@ -36,18 +36,9 @@ public class VehicleDetector : MonoBehaviour
 
     void Update()
     {
-        if (InVehicle != (CurrentVehicle != null))
-        {
-            InVehicle = CurrentVehicle != null;
-            foreach (GameObject go in ObjectsToDisableWhenUsingVehicle)
-            {
-                go.SetActive(!InVehicle);
-            }
-        }
-
         if (CFInput.GetKeyDown(KeyCode.C))
         {
-            if (InVehicle)
+            if (CurrentVehicle != null)
             {
                 UseAltOffsets = !UseAltOffsets;
             }
@@ -63,7 +54,7 @@ public class VehicleDetector : MonoBehaviour
             }
         }
 
-        if (!InVehicle && CFInput.GetKeyDown(KeyCode.E) && GetComponentInParent<PlayerNetworkController>().vehicleTransitionTimer > 0.5f)
+        if (CurrentVehicle == null && CFInput.GetKeyDown(KeyCode.E) && GetComponentInParent<PlayerNetworkController>().vehicleTransitionTimer > 0.5f)
         {
             foreach (VehicleDamage vehicle in VehicleHandler.instance.Vehicles)
             {
@@ -99,6 +90,15 @@ public class VehicleDetector : MonoBehaviour
 
     void LateUpdate()
     {
+        if (InVehicle != (CurrentVehicle != null))
+        {
+            InVehicle = CurrentVehicle != null;
+            foreach (GameObject go in ObjectsToDisableWhenUsingVehicle)
+            {
+                go.SetActive(!InVehicle);
+            }
+        }
+
         if (CurrentVehicle == null)
         {
             return;

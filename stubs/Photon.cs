@@ -144,7 +144,7 @@ public static class PhotonNetwork
     public static bool connected, insideLobby;
     public static bool automaticallySyncScene;
     static List<Room> rooms = new List<Room>();
-    static List<(string method, object[] args)> messages = new List<(string, object[])>();
+    static List<(string method, object[] args, int frame)> messages = new List<(string, object[], int)>();
     static int lastPlayerId, lastViewId, serializeFrame;
 
     public static PhotonPlayer[] playerList => room != null ? room.players.ToArray() : new[] { player };
@@ -162,13 +162,13 @@ public static class PhotonNetwork
         player = new PhotonPlayer(true, ++lastPlayerId, "");
     }
 
-    internal static void Send(string method, params object[] args) => messages.Add((method, args));
+    internal static void Send(string method, params object[] args) => messages.Add((method, args, Time.frameCount));
 
-    // Delivers the callbacks queued before this frame, and streams the owned views ten times a second.
+    // Delivers the callbacks queued before the last frame, and streams the owned views ten times a second.
     public static void Tick()
     {
-        var now = messages.ToArray();
-        messages.Clear();
+        var now = messages.Where(m => m.frame < Time.frameCount - 1).ToArray();
+        messages.RemoveAll(m => m.frame < Time.frameCount - 1);
         foreach (var m in now)
             foreach (UnityEngine.MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
                 if (b.isActiveAndEnabled && Engine.Method(b.GetType(), m.method) != null) Engine.Call(b, m.method, m.args);
