@@ -29,8 +29,12 @@ public static class Host
         while (!lines.IsCompleted)
         {
             string line;
-            if (lines.TryTake(out line)) Command(line);
-            else Frame();
+            if (!lines.TryTake(out line)) Frame();
+            else
+            {
+                try { Command(line); }
+                catch (Exception e) { Engine.Print(e.GetType().Name + ": " + e.Message); }
+            }
         }
         service?.Stop();
     }

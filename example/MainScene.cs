@@ -83,7 +83,11 @@ public static class MainScene
         Transform create = lobby.Screens[1].transform;
         lobby.MapPreview = Label("MapPreview", create, "");
         for (int i = 0; i < Maps.Length; i++)
-            Label("Map" + i, create, Maps[i]).gameObject.AddComponent<MapSlotButton>().MapId = i;
+        {
+            GameObject slot = Label("Map" + i, create, Maps[i]).gameObject;
+            slot.AddComponent<MapSlotButton>().MapId = i;
+            slot.AddComponent<Button>().onClick.AddListener(lobby.UpdateMapPreview);
+        }
         Label("TDM", create, "Team Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "TDM";
         Label("DM", create, "Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "DM";
         Setting(SettingType.TimeOfGame, "RoundTime", create, TimeOptions[1]);

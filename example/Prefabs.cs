@@ -5,6 +5,7 @@ public static class Prefabs
     {
         MatchPrefabs.Build();
         PlayerPrefabs.Build();
+        VehiclePrefabs.Build();
         EffectPrefabs.Build();
     }
 }

@@ -15,7 +15,7 @@ public class AmmoDisplay : MonoBehaviour {
         text = GetComponent<Text>();
     }
 
-    void Update()
+    void LateUpdate()
     {
         if (mode == AmmoDisplayMode.Vehicle)
         {

@@ -20,11 +20,6 @@ public class LobbyInterface : MonoBehaviour
         instance = this;
     }
 
-    private void Update()
-    {
-        UpdateMapPreview();
-    }
-
     public void SetScreen(int screen)
     {
         for (int i = 0; i < Screens.Length; i++)
@@ -57,7 +52,7 @@ public class LobbyInterface : MonoBehaviour
         {
             lines.Add(room.name + "  " + room.playerCount + "/" + room.maxPlayers + "  " + room.customProperties["GameMode"] + "  " + room.customProperties["map"]);
         }
-        MatchList.text = lines.Count > 0 ? string.Join("\n", lines) : "No matches found.";
+        MatchList.text = string.Join("\n", lines);
     }
 
     public void FeedRanking(Account[] accounts)

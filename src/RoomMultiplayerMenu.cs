@@ -60,7 +60,7 @@ public class RoomMultiplayerMenu : MonoBehaviour
         int bestKills = -1;
         foreach (PhotonPlayer p in PhotonNetwork.playerList)
         {
-            int kills = (int)p.customProperties["Kills"];
+            int kills = System.Convert.ToInt32(p.customProperties["Kills"]);
             if ((string)p.customProperties["TeamName"] == team_1.teamName)
                 team1Score += kills;
             else if ((string)p.customProperties["TeamName"] == team_2.teamName)

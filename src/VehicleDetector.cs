@@ -36,6 +36,11 @@ public class VehicleDetector : MonoBehaviour
 
     void Update()
     {
+        if (RoomMultiplayerMenu.instance.isPaused)
+        {
+            return;
+        }
+
         if (CFInput.GetKeyDown(KeyCode.C))
         {
             if (CurrentVehicle != null)

@@ -128,12 +128,13 @@ namespace UnityEngine
     {
         public bool enableEmission = true, playOnAwake = true;
         public float duration = 1;
-        float started = 0;
-        bool stopped;
-        public bool isPlaying => !stopped && Time.time - started < duration;
+        [NonSerialized] float started = Time.time;
+        [NonSerialized] bool played, stopped;
+        public bool isPlaying => (played || playOnAwake) && !stopped && Time.time - started < duration;
         public void Play(bool withChildren = true)
         {
             started = Time.time;
+            played = true;
             stopped = false;
             if (withChildren)
                 foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())

@@ -131,21 +131,22 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
         public static Collider[] OverlapSphere(Vector3 position, float radius) => All().Where(c => (c.bounds.ClosestPoint(position) - position).magnitude <= radius).ToArray();
 
-        static bool Overlap(Bounds a, Bounds b, float skin, out Vector3 push)
+        static bool Overlap(Bounds a, Bounds b, float skin, out Vector3 normal, out float depth)
         {
-            push = Vector3.zero;
-            float best = float.MaxValue;
+            normal = Vector3.zero;
+            depth = float.MaxValue;
             for (int i = 0; i < 3; i++)
             {
-                float depth = a.extents[i] + b.extents[i] + skin - Math.Abs(a.center[i] - b.center[i]);
-                if (depth <= 0) return false;
-                if (depth < best)
+                float d = a.extents[i] + b.extents[i] + skin - Math.Abs(a.center[i] - b.center[i]);
+                if (d <= 0) return false;
+                if (d < depth)
                 {
-                    best = depth;
-                    push = Vector3.zero;
-                    push[i] = (a.center[i] >= b.center[i] ? 1 : -1) * (depth - skin);
+                    depth = d;
+                    normal = Vector3.zero;
+                    normal[i] = a.center[i] >= b.center[i] ? 1 : -1;
                 }
             }
+            depth = Math.Max(0, depth - skin);
             return true;
         }
 
@@ -160,7 +161,7 @@ namespace UnityEngine
                 if (!r.isKinematic)
                 {
                     if (r.useGravity) r.velocity += gravity * dt;
-                    r.velocity += r.force * dt;
+                    r.velocity = (r.velocity + r.force * dt) * Mathf.Clamp01(1 - r.drag * dt);
                     for (int i = 0; i < 3; i++)
                         if (((int)r.constraints & (2 << i)) != 0) r.velocity[i] = 0;
                     r.transform.position += r.velocity * dt;
@@ -169,25 +170,23 @@ namespace UnityEngine
                 foreach (Collider mine in all.Where(c => c.attachedRigidbody == r))
                     foreach (Collider other in all)
                     {
-                        Vector3 push;
-                        if (other.attachedRigidbody == r || !Overlap(mine.bounds, other.bounds, 0.01f, out push)) continue;
+                        Vector3 normal;
+                        float depth;
+                        if (other.attachedRigidbody == r || !Overlap(mine.bounds, other.bounds, 0.01f, out normal, out depth)) continue;
                         var pair = mine.GetHashCode() < other.GetHashCode() ? (mine, other) : (other, mine);
                         if (mine.isTrigger || other.isTrigger)
                         {
-                            if (push.magnitude > 0 && nowTriggered.Add(pair) && !triggered.Contains(pair)) entered.Add((mine, other, Vector3.zero, Vector3.zero));
+                            if (depth > 0 && nowTriggered.Add(pair) && !triggered.Contains(pair)) entered.Add((mine, other, Vector3.zero, Vector3.zero));
                             continue;
                         }
-                        if (!r.isKinematic && push.magnitude > 0)
+                        int axis = normal.x != 0 ? 0 : normal.y != 0 ? 1 : 2;
+                        if (!r.isKinematic && depth > 0 && ((int)r.constraints & (2 << axis)) == 0)
                         {
-                            int axis = push.x != 0 ? 0 : push.y != 0 ? 1 : 2;
-                            if (((int)r.constraints & (2 << axis)) == 0)
-                            {
-                                r.transform.position += push;
-                                if (r.velocity[axis] * push[axis] < 0) r.velocity[axis] = 0;
-                            }
+                            r.transform.position += normal * depth;
+                            if (r.velocity[axis] * normal[axis] < 0) r.velocity[axis] = 0;
                         }
                         if (nowTouching.Add(pair) && !touching.Contains(pair))
-                            entered.Add((mine, other, mine.bounds.ClosestPoint(other.bounds.center), push.normalized));
+                            entered.Add((mine, other, mine.bounds.ClosestPoint(other.bounds.center), normal));
                     }
             }
             foreach (var p in triggered.Where(p => p.Item1 && p.Item2 && !nowTriggered.Contains(p)).ToArray())

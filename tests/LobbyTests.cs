@@ -100,7 +100,7 @@ public class LobbyTests : World
     {
         Connect();
         Cmd("click ShowFindButton");
-        Assert.Equal("No matches found.", Text("MatchList"));
+        Assert.Equal("", Text("MatchList"));
         Cmd("click ShowCreateButton", "click CreateRoomButton");
         Wait(0.1f);
         PhotonNetwork.AddPeer("Peer");
