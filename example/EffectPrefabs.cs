@@ -3,48 +3,48 @@ using UnityEngine;
 // The page bridge, the War FX effect and the demo wall with its orbiting camera.
 public static class EffectPrefabs
 {
-    static GameObject explosion;
+	static GameObject explosion;
 
-    public static void Build()
-    {
-        GameObject api = new GameObject("garter_api");
-        api.AddComponent<garter>();
-        Resources.Add("garter_api", Engine.Prefab(api));
+	public static void Build()
+	{
+		GameObject api = new GameObject("garter_api");
+		api.AddComponent<garter>();
+		Resources.Add("garter_api", Engine.Prefab(api));
 
-        explosion = new GameObject("WFX_Explosion");
-        explosion.AddComponent<CFX_AutodestructWhenNoChildren>();
-        explosion.AddComponent<CFX_ShurikenThreadFix>();
-        GameObject fire = Part("Fire", explosion.transform);
-        fire.AddComponent<ParticleSystem>();
-        fire.AddComponent<CFX_AutoDestructShuriken>();
-        fire.AddComponent<WFX_Demo_RandomDir>();
-        Part("Scorch", explosion.transform).AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
-        Engine.Prefab(explosion);
-    }
+		explosion = new GameObject("WFX_Explosion");
+		explosion.AddComponent<CFX_AutodestructWhenNoChildren>();
+		explosion.AddComponent<CFX_ShurikenThreadFix>();
+		GameObject fire = Part("Fire", explosion.transform);
+		fire.AddComponent<ParticleSystem>();
+		fire.AddComponent<CFX_AutoDestructShuriken>();
+		fire.AddComponent<WFX_Demo_RandomDir>();
+		Part("Scorch", explosion.transform).AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
+		Engine.Prefab(explosion);
+	}
 
-    public static void BuildMapPart()
-    {
-        GameObject wall = Part("DemoWall", null);
-        wall.transform.position = new Vector3(0, 2.5f, 30);
-        wall.AddComponent<BoxCollider>().size = new Vector3(10, 5, 1);
-        WFX_Demo demo = wall.AddComponent<WFX_Demo>();
-        demo.ParticleExamples = new[] { explosion };
-        wall.AddComponent<WFX_Demo_Wall>().demo = demo;
+	public static void BuildMapPart()
+	{
+		GameObject wall = Part("DemoWall", null);
+		wall.transform.position = new Vector3(0, 2.5f, 30);
+		wall.AddComponent<BoxCollider>().size = new Vector3(10, 5, 1);
+		WFX_Demo demo = wall.AddComponent<WFX_Demo>();
+		demo.ParticleExamples = new[] { explosion };
+		wall.AddComponent<WFX_Demo_Wall>().demo = demo;
 
-        IngameInterface ui = MapScene.Hud.GetComponent<IngameInterface>();
-        ui.ReloadingSprite.gameObject.AddComponent<ReloadingSpriteBehaviour>();
-        // Under the menu: the main camera only while the scoreboard or menu shows, never over the player's.
-        GameObject camera = Part("DemoCamera", ui.Menu.transform);
-        camera.tag = "MainCamera";
-        camera.transform.position = new Vector3(0, 2.5f, 15);
-        camera.AddComponent<Camera>();
-        camera.AddComponent<CFX_Demo_RotateCamera>().rotationCenter = wall.transform;
-    }
+		IngameInterface ui = MapScene.Hud.GetComponent<IngameInterface>();
+		ui.ReloadingSprite.gameObject.AddComponent<ReloadingSpriteBehaviour>();
+		// Under the menu: the main camera only while the scoreboard or menu shows, never over the player's.
+		GameObject camera = Part("DemoCamera", ui.Menu.transform);
+		camera.tag = "MainCamera";
+		camera.transform.position = new Vector3(0, 2.5f, 15);
+		camera.AddComponent<Camera>();
+		camera.AddComponent<CFX_Demo_RotateCamera>().rotationCenter = wall.transform;
+	}
 
-    static GameObject Part(string name, Transform parent)
-    {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(parent, false);
-        return part;
-    }
+	static GameObject Part(string name, Transform parent)
+	{
+		GameObject part = new GameObject(name);
+		part.transform.SetParent(parent, false);
+		return part;
+	}
 }

@@ -4,184 +4,184 @@ using UnityEngine.UI;
 // The "Main" scene: accounts (login, welcome window, region choice) and the lobby.
 public static class MainScene
 {
-    static readonly string[] Maps = { "Harbor", "Desert" };
-    static readonly int[] TimeOptions = { 1, 5, 10, 15, 20 };
-    static readonly int[] MaxPlayersOptions = { 4, 8, 12, 16 };
+	static readonly string[] Maps = { "Harbor", "Desert" };
+	static readonly int[] TimeOptions = { 1, 5, 10, 15, 20 };
+	static readonly int[] MaxPlayersOptions = { 4, 8, 12, 16 };
 
-    public static void Build()
-    {
-        if (Authentication.instance == null)
-        {
-            GameObject manager = new GameObject("GameManager");
-            manager.AddComponent<Authentication>().NameServer = Host.AuthAddress;
-            GameResources resources = manager.AddComponent<GameResources>();
-            resources.ExpForKill = 1f;
-            resources.levelUpClip = new AudioClip("LevelUp", 1f);
-            string[] spree = { "DoubleKill", "TripleKill", "MultiKill", "KillingSpree", "HolyShit", "LudicrousKill", "UltraKill", "WhickedSick" };
-            resources.KillSpreeClips = new AudioClip[spree.Length];
-            for (int i = 0; i < spree.Length; i++)
-                resources.KillSpreeClips[i] = new AudioClip(spree[i], 1f);
-            AddWeapon(resources, "Rifle", 0);
-            AddWeapon(resources, "Sniper", 2);
-            ConnectMenu connect = manager.AddComponent<ConnectMenu>();
-            connect.GameVersion = "1.0";
-            connect.Maps.AddRange(Maps);
-            connect.timeOptions.AddRange(TimeOptions);
-            connect.maxPlayersOptions.AddRange(MaxPlayersOptions);
-            connect.roundDuration = 1;
-            connect.maxPlayers = 1;
-            manager.AddComponent<Audio>();
-        }
+	public static void Build()
+	{
+		if (Authentication.instance == null)
+		{
+			GameObject manager = new GameObject("GameManager");
+			manager.AddComponent<Authentication>().NameServer = Host.AuthAddress;
+			GameResources resources = manager.AddComponent<GameResources>();
+			resources.ExpForKill = 1f;
+			resources.levelUpClip = new AudioClip("LevelUp", 1f);
+			string[] spree = { "DoubleKill", "TripleKill", "MultiKill", "KillingSpree", "HolyShit", "LudicrousKill", "UltraKill", "WhickedSick" };
+			resources.KillSpreeClips = new AudioClip[spree.Length];
+			for (int i = 0; i < spree.Length; i++)
+				resources.KillSpreeClips[i] = new AudioClip(spree[i], 1f);
+			AddWeapon(resources, "Rifle", 0);
+			AddWeapon(resources, "Sniper", 2);
+			ConnectMenu connect = manager.AddComponent<ConnectMenu>();
+			connect.GameVersion = "1.0";
+			connect.Maps.AddRange(Maps);
+			connect.timeOptions.AddRange(TimeOptions);
+			connect.maxPlayersOptions.AddRange(MaxPlayersOptions);
+			connect.roundDuration = 1;
+			connect.maxPlayers = 1;
+			manager.AddComponent<Audio>();
+		}
 
-        GameObject login = Ui("LoginInterface", null);
-        LoginInterface loginInterface = login.AddComponent<LoginInterface>();
-        loginInterface.Feedback = Label("Feedback", login.transform, "");
-        loginInterface.Main = Ui("Main", login.transform);
-        loginInterface.Username = Field("Username", loginInterface.Main.transform);
-        loginInterface.Password = Field("Password", loginInterface.Main.transform);
-        Button(ButtonAction.Login, loginInterface.Main.transform, "login");
-        Button(ButtonAction.ShowRegister, loginInterface.Main.transform, "login");
-        Button(ButtonAction.PlayAsGuest, loginInterface.Main.transform, "login");
-        loginInterface.Register = Ui("Register", login.transform);
-        loginInterface.RegisterUsername = Field("RegisterUsername", loginInterface.Register.transform);
-        loginInterface.RegisterPassword = Field("RegisterPassword", loginInterface.Register.transform);
-        loginInterface.RegisterPasswordConfirm = Field("RegisterPasswordConfirm", loginInterface.Register.transform);
-        Button(ButtonAction.Register, loginInterface.Register.transform, "login");
-        Button(ButtonAction.GoLoginMain, loginInterface.Register.transform, "login");
-        loginInterface.Register.SetActive(false);
+		GameObject login = Ui("LoginInterface", null);
+		LoginInterface loginInterface = login.AddComponent<LoginInterface>();
+		loginInterface.Feedback = Label("Feedback", login.transform, "");
+		loginInterface.Main = Ui("Main", login.transform);
+		loginInterface.Username = Field("Username", loginInterface.Main.transform);
+		loginInterface.Password = Field("Password", loginInterface.Main.transform);
+		Button(ButtonAction.Login, loginInterface.Main.transform, "login");
+		Button(ButtonAction.ShowRegister, loginInterface.Main.transform, "login");
+		Button(ButtonAction.PlayAsGuest, loginInterface.Main.transform, "login");
+		loginInterface.Register = Ui("Register", login.transform);
+		loginInterface.RegisterUsername = Field("RegisterUsername", loginInterface.Register.transform);
+		loginInterface.RegisterPassword = Field("RegisterPassword", loginInterface.Register.transform);
+		loginInterface.RegisterPasswordConfirm = Field("RegisterPasswordConfirm", loginInterface.Register.transform);
+		Button(ButtonAction.Register, loginInterface.Register.transform, "login");
+		Button(ButtonAction.GoLoginMain, loginInterface.Register.transform, "login");
+		loginInterface.Register.SetActive(false);
 
-        GameObject welcome = Ui("WelcomeWindow", null);
-        WelcomeWindowBehaviour welcomeWindow = welcome.AddComponent<WelcomeWindowBehaviour>();
-        welcomeWindow.PlayerName = Label("PlayerName", welcome.transform, "");
-        welcomeWindow.PlayerLevel = Label("PlayerLevel", welcome.transform, "");
-        welcomeWindow.PlayerExperience = Label("PlayerExperience", welcome.transform, "");
-        RegionButtons(welcome.transform, "");
-        welcome.SetActive(false);
+		GameObject welcome = Ui("WelcomeWindow", null);
+		WelcomeWindowBehaviour welcomeWindow = welcome.AddComponent<WelcomeWindowBehaviour>();
+		welcomeWindow.PlayerName = Label("PlayerName", welcome.transform, "");
+		welcomeWindow.PlayerLevel = Label("PlayerLevel", welcome.transform, "");
+		welcomeWindow.PlayerExperience = Label("PlayerExperience", welcome.transform, "");
+		RegionButtons(welcome.transform, "");
+		welcome.SetActive(false);
 
-        UIHandler handler = Ui("UIHandler", null).AddComponent<UIHandler>();
-        handler.LoginInterface = login;
-        handler.UserInfoAndRegionSelect = welcome;
+		UIHandler handler = Ui("UIHandler", null).AddComponent<UIHandler>();
+		handler.LoginInterface = login;
+		handler.UserInfoAndRegionSelect = welcome;
 
-        LobbyInterface lobby = Ui("LobbyInterface", null).AddComponent<LobbyInterface>();
-        lobby.Lobby = Ui("Lobby", lobby.transform);
-        Transform bar = lobby.Lobby.transform;
-        foreach (ButtonAction action in new[] { ButtonAction.ShowLoadout, ButtonAction.ShowCreate, ButtonAction.ShowFind, ButtonAction.ShowPlayers,
-            ButtonAction.OpenMenuSettings, ButtonAction.OpenChangeRegion, ButtonAction.HowToPlay, ButtonAction.Credits })
-            Button(action, bar, "screen");
-        foreach (ButtonAction action in new[] { ButtonAction.OpenMoreGames, ButtonAction.OpenDeveloperGames, ButtonAction.OpenPlayStoreDiana, ButtonAction.OpenPlayStoreTata })
-            Button(action, bar, "link");
-        string[] screens = { "Loadout", "Create", "Find", "Players", "MenuSettings", "ChangeRegion", "HowToPlay", "Credits" };
-        lobby.Screens = new GameObject[screens.Length];
-        for (int i = 0; i < screens.Length; i++)
-        {
-            lobby.Screens[i] = Ui(screens[i] + "Screen", bar);
-            lobby.Screens[i].SetActive(false);
-        }
+		LobbyInterface lobby = Ui("LobbyInterface", null).AddComponent<LobbyInterface>();
+		lobby.Lobby = Ui("Lobby", lobby.transform);
+		Transform bar = lobby.Lobby.transform;
+		foreach (ButtonAction action in new[] { ButtonAction.ShowLoadout, ButtonAction.ShowCreate, ButtonAction.ShowFind, ButtonAction.ShowPlayers,
+			ButtonAction.OpenMenuSettings, ButtonAction.OpenChangeRegion, ButtonAction.HowToPlay, ButtonAction.Credits })
+			Button(action, bar, "screen");
+		foreach (ButtonAction action in new[] { ButtonAction.OpenMoreGames, ButtonAction.OpenDeveloperGames, ButtonAction.OpenPlayStoreDiana, ButtonAction.OpenPlayStoreTata })
+			Button(action, bar, "link");
+		string[] screens = { "Loadout", "Create", "Find", "Players", "MenuSettings", "ChangeRegion", "HowToPlay", "Credits" };
+		lobby.Screens = new GameObject[screens.Length];
+		for (int i = 0; i < screens.Length; i++)
+		{
+			lobby.Screens[i] = Ui(screens[i] + "Screen", bar);
+			lobby.Screens[i].SetActive(false);
+		}
 
-        lobby.LoadoutList = Label("LoadoutList", lobby.Screens[0].transform, "");
+		lobby.LoadoutList = Label("LoadoutList", lobby.Screens[0].transform, "");
 
-        Transform create = lobby.Screens[1].transform;
-        lobby.MapPreview = Label("MapPreview", create, "");
-        for (int i = 0; i < Maps.Length; i++)
-        {
-            GameObject slot = Label("Map" + i, create, Maps[i]).gameObject;
-            slot.AddComponent<MapSlotButton>().MapId = i;
-            slot.AddComponent<Button>().onClick.AddListener(lobby.UpdateMapPreview);
-        }
-        Label("TDM", create, "Team Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "TDM";
-        Label("DM", create, "Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "DM";
-        Setting(SettingType.TimeOfGame, "RoundTime", create, TimeOptions[1]);
-        Setting(SettingType.MaxPlayers, "MaxPlayers", create, MaxPlayersOptions[1]);
-        Button(ButtonAction.CreateRoom, create, "create");
+		Transform create = lobby.Screens[1].transform;
+		lobby.MapPreview = Label("MapPreview", create, "");
+		for (int i = 0; i < Maps.Length; i++)
+		{
+			GameObject slot = Label("Map" + i, create, Maps[i]).gameObject;
+			slot.AddComponent<MapSlotButton>().MapId = i;
+			slot.AddComponent<Button>().onClick.AddListener(lobby.UpdateMapPreview);
+		}
+		Label("TDM", create, "Team Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "TDM";
+		Label("DM", create, "Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "DM";
+		Setting(SettingType.TimeOfGame, "RoundTime", create, TimeOptions[1]);
+		Setting(SettingType.MaxPlayers, "MaxPlayers", create, MaxPlayersOptions[1]);
+		Button(ButtonAction.CreateRoom, create, "create");
 
-        lobby.MatchList = Label("MatchList", lobby.Screens[2].transform, "");
-        Button(ButtonAction.RefreshServerList, lobby.Screens[2].transform, "find");
+		lobby.MatchList = Label("MatchList", lobby.Screens[2].transform, "");
+		Button(ButtonAction.RefreshServerList, lobby.Screens[2].transform, "find");
 
-        lobby.Ranking = Label("Ranking", lobby.Screens[3].transform, "");
-        Button(ButtonAction.GetTop, lobby.Screens[3].transform, "ranking");
-        Button(ButtonAction.GetWorst, lobby.Screens[3].transform, "ranking");
+		lobby.Ranking = Label("Ranking", lobby.Screens[3].transform, "");
+		Button(ButtonAction.GetTop, lobby.Screens[3].transform, "ranking");
+		Button(ButtonAction.GetWorst, lobby.Screens[3].transform, "ranking");
 
-        Transform settings = lobby.Screens[4].transform;
-        Modifier(SettingsModifierType.PrevQual, settings);
-        lobby.QualityLevel = Label("QualityLevel", settings, "");
-        Modifier(SettingsModifierType.NextQual, settings);
-        lobby.Sensitivity = Modifier(SettingsModifierType.SetSensitivity, settings).gameObject.AddComponent<Slider>();
-        lobby.Sensitivity.maxValue = 10f;
-        Modifier(SettingsModifierType.SetStyleWASD, settings);
-        Modifier(SettingsModifierType.SetStyleZQSD, settings);
+		Transform settings = lobby.Screens[4].transform;
+		Modifier(SettingsModifierType.PrevQual, settings);
+		lobby.QualityLevel = Label("QualityLevel", settings, "");
+		Modifier(SettingsModifierType.NextQual, settings);
+		lobby.Sensitivity = Modifier(SettingsModifierType.SetSensitivity, settings).gameObject.AddComponent<Slider>();
+		lobby.Sensitivity.maxValue = 10f;
+		Modifier(SettingsModifierType.SetStyleWASD, settings);
+		Modifier(SettingsModifierType.SetStyleZQSD, settings);
 
-        RegionButtons(lobby.Screens[5].transform, "2");
-        Label("HowToPlayText", lobby.Screens[6].transform, "WASD or ZQSD: move. Mouse: look and fire. R: reload. E: enter or exit a vehicle. Tab: scoreboard.");
-        Label("CreditsText", lobby.Screens[7].transform, "Credits");
-        lobby.Lobby.SetActive(false);
+		RegionButtons(lobby.Screens[5].transform, "2");
+		Label("HowToPlayText", lobby.Screens[6].transform, "WASD or ZQSD: move. Mouse: look and fire. R: reload. E: enter or exit a vehicle. Tab: scoreboard.");
+		Label("CreditsText", lobby.Screens[7].transform, "Credits");
+		lobby.Lobby.SetActive(false);
 
-        Ui("Settings", null).AddComponent<Settings>();
-        Ui("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
-        Label("PopupInfoMessage", null, "").gameObject.AddComponent<PopupInfoMessage>();
-        GameObject feedback = Ui("IngameFeedback", null);
-        feedback.AddComponent<Image>();
-        feedback.AddComponent<IngameFeedback>();
-        Label("IngameFeedbackText", feedback.transform, "");
-    }
+		Ui("Settings", null).AddComponent<Settings>();
+		Ui("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
+		Label("PopupInfoMessage", null, "").gameObject.AddComponent<PopupInfoMessage>();
+		GameObject feedback = Ui("IngameFeedback", null);
+		feedback.AddComponent<Image>();
+		feedback.AddComponent<IngameFeedback>();
+		Label("IngameFeedbackText", feedback.transform, "");
+	}
 
-    static GameObject Ui(string name, Transform parent)
-    {
-        GameObject go = new GameObject(name);
-        if (parent != null)
-            go.transform.SetParent(parent, false);
-        return go;
-    }
+	static GameObject Ui(string name, Transform parent)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.SetParent(parent, false);
+		return go;
+	}
 
-    static Text Label(string name, Transform parent, string text)
-    {
-        Text label = Ui(name, parent).AddComponent<Text>();
-        label.text = text;
-        return label;
-    }
+	static Text Label(string name, Transform parent, string text)
+	{
+		Text label = Ui(name, parent).AddComponent<Text>();
+		label.text = text;
+		return label;
+	}
 
-    static InputField Field(string name, Transform parent)
-    {
-        return Ui(name, parent).AddComponent<InputField>();
-    }
+	static InputField Field(string name, Transform parent)
+	{
+		return Ui(name, parent).AddComponent<InputField>();
+	}
 
-    static MenuButton Button(ButtonAction action, Transform parent, string kind, string suffix = "")
-    {
-        GameObject go = Ui(action + "Button" + suffix, parent);
-        go.AddComponent<Image>();
-        MenuButton button = go.AddComponent<MenuButton>();
-        button.action = action;
-        button.kind = kind;
-        button.SelectedColor = Color.green;
-        return button;
-    }
+	static MenuButton Button(ButtonAction action, Transform parent, string kind, string suffix = "")
+	{
+		GameObject go = Ui(action + "Button" + suffix, parent);
+		go.AddComponent<Image>();
+		MenuButton button = go.AddComponent<MenuButton>();
+		button.action = action;
+		button.kind = kind;
+		button.SelectedColor = Color.green;
+		return button;
+	}
 
-    static void RegionButtons(Transform parent, string suffix)
-    {
-        Button(ButtonAction.JoinRegionUS, parent, "region", suffix);
-        Button(ButtonAction.JoinRegionEU, parent, "region", suffix);
-        Button(ButtonAction.JoinRegionAS, parent, "region", suffix);
-    }
+	static void RegionButtons(Transform parent, string suffix)
+	{
+		Button(ButtonAction.JoinRegionUS, parent, "region", suffix);
+		Button(ButtonAction.JoinRegionEU, parent, "region", suffix);
+		Button(ButtonAction.JoinRegionAS, parent, "region", suffix);
+	}
 
-    static SettingsModifier Modifier(SettingsModifierType type, Transform parent)
-    {
-        SettingsModifier modifier = Ui(type.ToString(), parent).AddComponent<SettingsModifier>();
-        modifier.type = type;
-        return modifier;
-    }
+	static SettingsModifier Modifier(SettingsModifierType type, Transform parent)
+	{
+		SettingsModifier modifier = Ui(type.ToString(), parent).AddComponent<SettingsModifier>();
+		modifier.type = type;
+		return modifier;
+	}
 
-    static void Setting(SettingType type, string name, Transform parent, int value)
-    {
-        IntegerSettingController controller = Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
-        controller.type = type;
-        controller.text = controller.GetComponent<Text>();
-        Ui(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);
-        Ui(name + "Previous", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Previous);
-    }
+	static void Setting(SettingType type, string name, Transform parent, int value)
+	{
+		IntegerSettingController controller = Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
+		controller.type = type;
+		controller.text = controller.GetComponent<Text>();
+		Ui(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);
+		Ui(name + "Previous", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Previous);
+	}
 
-    static void AddWeapon(GameResources resources, string name, int level)
-    {
-        GameObject prefab = Resources.Load<GameObject>("weapons/" + name);
-        if (prefab != null)
-            resources.GameWeapons.Add(new Weapon { Name = name, LevelRequired = level, Prefab = prefab, AddOnStart = true });
-    }
+	static void AddWeapon(GameResources resources, string name, int level)
+	{
+		GameObject prefab = Resources.Load<GameObject>("weapons/" + name);
+		if (prefab != null)
+			resources.GameWeapons.Add(new Weapon { Name = name, LevelRequired = level, Prefab = prefab, AddOnStart = true });
+	}
 }

@@ -4,130 +4,130 @@ using ExitGames.Client.Photon;
 
 public static class MapScene
 {
-    public static Transform Hud;
+	public static Transform Hud;
 
-    public static void Build()
-    {
-        GameObject manager = new GameObject("RoomManager");
-        manager.AddComponent<MenuButtonHandler>();
-        RoomMultiplayerMenu room = manager.AddComponent<RoomMultiplayerMenu>();
-        room.team_1 = new Team { teamName = "Red" };
-        room.team_2 = new Team { teamName = "Blue" };
-        room.team_1SpawnPoints = new[] { Spawn("RedSpawn", -20, 90) };
-        room.team_2SpawnPoints = new[] { Spawn("BlueSpawn", 20, -90) };
-        manager.AddComponent<Settings>().IsInGame = true;
+	public static void Build()
+	{
+		GameObject manager = new GameObject("RoomManager");
+		manager.AddComponent<MenuButtonHandler>();
+		RoomMultiplayerMenu room = manager.AddComponent<RoomMultiplayerMenu>();
+		room.team_1 = new Team { teamName = "Red" };
+		room.team_2 = new Team { teamName = "Blue" };
+		room.team_1SpawnPoints = new[] { Spawn("RedSpawn", -20, 90) };
+		room.team_2SpawnPoints = new[] { Spawn("BlueSpawn", 20, -90) };
+		manager.AddComponent<Settings>().IsInGame = true;
 
-        GameObject floor = new GameObject("Floor");
-        floor.transform.position = new Vector3(0, -0.5f, 0);
-        floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
+		GameObject floor = new GameObject("Floor");
+		floor.transform.position = new Vector3(0, -0.5f, 0);
+		floor.AddComponent<BoxCollider>().size = new Vector3(200, 1, 200);
 
-        Hud = new GameObject("HUD").transform;
-        IngameInterface ui = Hud.gameObject.AddComponent<IngameInterface>();
+		Hud = new GameObject("HUD").transform;
+		IngameInterface ui = Hud.gameObject.AddComponent<IngameInterface>();
 
-        ui.Menu = Part("Menu", Hud);
-        Button(ButtonAction.IngameResume, ui.Menu);
-        Button(ButtonAction.IngameChangeTeam, ui.Menu);
-        Button(ButtonAction.IngameSettings, ui.Menu);
-        Button(ButtonAction.IngameDisconnect, ui.Menu);
+		ui.Menu = Part("Menu", Hud);
+		Button(ButtonAction.IngameResume, ui.Menu);
+		Button(ButtonAction.IngameChangeTeam, ui.Menu);
+		Button(ButtonAction.IngameSettings, ui.Menu);
+		Button(ButtonAction.IngameDisconnect, ui.Menu);
 
-        ScorePlayerSlot row = Resources.Load<GameObject>("ScoreRow").GetComponent<ScorePlayerSlot>();
-        ui.Scores = Part("Scores", Hud);
-        ui.ScoreBoard = ui.Scores.AddComponent<ScoreBoard>();
-        ui.ScoreBoard.TeamAName = Label("TeamAName", ui.Scores);
-        ui.ScoreBoard.TeamBName = Label("TeamBName", ui.Scores);
-        ui.ScoreBoard.TeamAContent = Part("TeamAContent", ui.Scores.transform).transform;
-        ui.ScoreBoard.TeamBContent = Part("TeamBContent", ui.Scores.transform).transform;
-        ui.ScoreBoard.PlayerSlot = row;
-        Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
-        Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
+		ScorePlayerSlot row = Resources.Load<GameObject>("ScoreRow").GetComponent<ScorePlayerSlot>();
+		ui.Scores = Part("Scores", Hud);
+		ui.ScoreBoard = ui.Scores.AddComponent<ScoreBoard>();
+		ui.ScoreBoard.TeamAName = Label("TeamAName", ui.Scores);
+		ui.ScoreBoard.TeamBName = Label("TeamBName", ui.Scores);
+		ui.ScoreBoard.TeamAContent = Part("TeamAContent", ui.Scores.transform).transform;
+		ui.ScoreBoard.TeamBContent = Part("TeamBContent", ui.Scores.transform).transform;
+		ui.ScoreBoard.PlayerSlot = row;
+		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
+		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
-        ui.ScoresDM = Part("ScoresDM", Hud);
-        ui.DMBoard = ui.ScoresDM.AddComponent<ScoreboardDM>();
-        ui.DMBoard.ScrollContent = Part("ScrollContent", ui.ScoresDM.transform).transform;
-        ui.DMBoard.PlayerSlot = row;
-        Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
-        Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
+		ui.ScoresDM = Part("ScoresDM", Hud);
+		ui.DMBoard = ui.ScoresDM.AddComponent<ScoreboardDM>();
+		ui.DMBoard.ScrollContent = Part("ScrollContent", ui.ScoresDM.transform).transform;
+		ui.DMBoard.PlayerSlot = row;
+		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
+		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
-        ui.Settings = Part("Settings", Hud);
-        ui.QualityLevel = Label("QualityLevel", ui.Settings);
-        ui.Sensitivity = Part("SetSensitivity", ui.Settings.transform).AddComponent<Slider>();
-        ui.Sensitivity.minValue = 0.1f;
-        ui.Sensitivity.maxValue = 10f;
-        foreach (SettingsModifierType type in System.Enum.GetValues(typeof(SettingsModifierType)))
-        {
-            GameObject control = type == SettingsModifierType.SetSensitivity ? ui.Sensitivity.gameObject : Part(type.ToString(), ui.Settings.transform);
-            control.AddComponent<SettingsModifier>().type = type;
-        }
+		ui.Settings = Part("Settings", Hud);
+		ui.QualityLevel = Label("QualityLevel", ui.Settings);
+		ui.Sensitivity = Part("SetSensitivity", ui.Settings.transform).AddComponent<Slider>();
+		ui.Sensitivity.minValue = 0.1f;
+		ui.Sensitivity.maxValue = 10f;
+		foreach (SettingsModifierType type in System.Enum.GetValues(typeof(SettingsModifierType)))
+		{
+			GameObject control = type == SettingsModifierType.SetSensitivity ? ui.Sensitivity.gameObject : Part(type.ToString(), ui.Settings.transform);
+			control.AddComponent<SettingsModifier>().type = type;
+		}
 
-        ui.TimeAndScoresTDM = Part("TimeAndScoresTDM", Hud);
-        ui.Time = Label("Time", ui.TimeAndScoresTDM);
-        ui.TeamAScore = Label("TeamAScore", ui.TimeAndScoresTDM);
-        ui.TeamBScore = Label("TeamBScore", ui.TimeAndScoresTDM);
-        ui.TimeAndScoresDM = Part("TimeAndScoresDM", Hud);
-        ui.TimeDM = Label("TimeDM", ui.TimeAndScoresDM);
-        ui.BestPlayerScore = Label("BestPlayerScore", ui.TimeAndScoresDM);
-        ui.WinScreen = Part("WinScreen", Hud);
-        ui.WinText = Label("WinText", ui.WinScreen);
+		ui.TimeAndScoresTDM = Part("TimeAndScoresTDM", Hud);
+		ui.Time = Label("Time", ui.TimeAndScoresTDM);
+		ui.TeamAScore = Label("TeamAScore", ui.TimeAndScoresTDM);
+		ui.TeamBScore = Label("TeamBScore", ui.TimeAndScoresTDM);
+		ui.TimeAndScoresDM = Part("TimeAndScoresDM", Hud);
+		ui.TimeDM = Label("TimeDM", ui.TimeAndScoresDM);
+		ui.BestPlayerScore = Label("BestPlayerScore", ui.TimeAndScoresDM);
+		ui.WinScreen = Part("WinScreen", Hud);
+		ui.WinText = Label("WinText", ui.WinScreen);
 
-        ui.VehicleCrosshair = Part("VehicleCrosshair", Hud).AddComponent<Image>();
-        ui.ReloadingSprite = Part("ReloadingSprite", Hud).AddComponent<Image>();
-        ui.VehicleScope = Part("VehicleScope", Hud).AddComponent<Image>();
-        ui.VehicleCrosshair.enabled = ui.ReloadingSprite.enabled = ui.VehicleScope.enabled = false;
+		ui.VehicleCrosshair = Part("VehicleCrosshair", Hud).AddComponent<Image>();
+		ui.ReloadingSprite = Part("ReloadingSprite", Hud).AddComponent<Image>();
+		ui.VehicleScope = Part("VehicleScope", Hud).AddComponent<Image>();
+		ui.VehicleCrosshair.enabled = ui.ReloadingSprite.enabled = ui.VehicleScope.enabled = false;
 
-        Label("PopupInfoMessage", Hud.gameObject).gameObject.AddComponent<PopupInfoMessage>();
-        GameObject feedback = Part("IngameFeedback", Hud);
-        feedback.AddComponent<Image>();
-        feedback.AddComponent<IngameFeedback>();
-        Label("IngameFeedbackText", feedback);
+		Label("PopupInfoMessage", Hud.gameObject).gameObject.AddComponent<PopupInfoMessage>();
+		GameObject feedback = Part("IngameFeedback", Hud);
+		feedback.AddComponent<Image>();
+		feedback.AddComponent<IngameFeedback>();
+		Label("IngameFeedbackText", feedback);
 
-        PlayerPrefabs.BuildHud(Hud);
-        PlayerPrefabs.BuildMapPart();
-        VehiclePrefabs.BuildMapPart();
-        EffectPrefabs.BuildMapPart();
-    }
+		PlayerPrefabs.BuildHud(Hud);
+		PlayerPrefabs.BuildMapPart();
+		VehiclePrefabs.BuildMapPart();
+		EffectPrefabs.BuildMapPart();
+	}
 
-    public static void AddPeer(string name, string team)
-    {
-        PhotonPlayer peer = PhotonNetwork.AddPeer(name);
-        Hashtable hash = new Hashtable();
-        hash.Add("TeamName", team);
-        hash.Add("level", 1);
-        hash.Add("Kills", 0);
-        hash.Add("Deaths", 0);
-        hash.Add("Ping", 0);
-        peer.SetCustomProperties(hash);
-        RoomMultiplayerMenu room = RoomMultiplayerMenu.instance;
-        Transform point = team == room.team_1.teamName ? room.team_1SpawnPoints[0] : room.team_2SpawnPoints[0];
-        PhotonNetwork.InstantiateFor(peer, room.PlayerPrefab, point.position + Vector3.forward * 3 * PhotonNetwork.otherPlayers.Length, point.rotation);
-    }
+	public static void AddPeer(string name, string team)
+	{
+		PhotonPlayer peer = PhotonNetwork.AddPeer(name);
+		Hashtable hash = new Hashtable();
+		hash.Add("TeamName", team);
+		hash.Add("level", 1);
+		hash.Add("Kills", 0);
+		hash.Add("Deaths", 0);
+		hash.Add("Ping", 0);
+		peer.SetCustomProperties(hash);
+		RoomMultiplayerMenu room = RoomMultiplayerMenu.instance;
+		Transform point = team == room.team_1.teamName ? room.team_1SpawnPoints[0] : room.team_2SpawnPoints[0];
+		PhotonNetwork.InstantiateFor(peer, room.PlayerPrefab, point.position + Vector3.forward * 3 * PhotonNetwork.otherPlayers.Length, point.rotation);
+	}
 
-    static Transform Spawn(string name, float x, float heading)
-    {
-        Transform point = new GameObject(name).transform;
-        point.position = new Vector3(x, 1, 0);
-        point.rotation = Quaternion.Euler(0, heading, 0);
-        return point;
-    }
+	static Transform Spawn(string name, float x, float heading)
+	{
+		Transform point = new GameObject(name).transform;
+		point.position = new Vector3(x, 1, 0);
+		point.rotation = Quaternion.Euler(0, heading, 0);
+		return point;
+	}
 
-    static GameObject Part(string name, Transform parent)
-    {
-        GameObject part = new GameObject(name);
-        part.transform.SetParent(parent, false);
-        return part;
-    }
+	static GameObject Part(string name, Transform parent)
+	{
+		GameObject part = new GameObject(name);
+		part.transform.SetParent(parent, false);
+		return part;
+	}
 
-    static Text Label(string name, GameObject parent)
-    {
-        return Part(name, parent.transform).AddComponent<Text>();
-    }
+	static Text Label(string name, GameObject parent)
+	{
+		return Part(name, parent.transform).AddComponent<Text>();
+	}
 
-    static MenuButton Button(ButtonAction action, GameObject parent, string name = null)
-    {
-        GameObject button = Part(name ?? action + "Button", parent.transform);
-        button.AddComponent<Image>();
-        MenuButton menuButton = button.AddComponent<MenuButton>();
-        menuButton.action = action;
-        menuButton.kind = "Ingame";
-        return menuButton;
-    }
+	static MenuButton Button(ButtonAction action, GameObject parent, string name = null)
+	{
+		GameObject button = Part(name ?? action + "Button", parent.transform);
+		button.AddComponent<Image>();
+		MenuButton menuButton = button.AddComponent<MenuButton>();
+		menuButton.action = action;
+		menuButton.kind = "Ingame";
+		return menuButton;
+	}
 }

@@ -3,35 +3,35 @@ using UnityEngine.UI;
 
 public class AmmoDisplay : MonoBehaviour {
 
-    public static AmmoDisplay instance;
-    public AmmoDisplayMode mode;
-    public GameObject CurrentVehicle;
+	public static AmmoDisplay instance;
+	public AmmoDisplayMode mode;
+	public GameObject CurrentVehicle;
 
-    private Text text;
+	private Text text;
 
-    void Awake()
-    {
-        instance = this;
-        text = GetComponent<Text>();
-    }
+	void Awake()
+	{
+		instance = this;
+		text = GetComponent<Text>();
+	}
 
-    void LateUpdate()
-    {
-        if (mode == AmmoDisplayMode.Vehicle)
-        {
-            HelicopterBehaviour helicopter = CurrentVehicle.GetComponent<HelicopterBehaviour>();
+	void LateUpdate()
+	{
+		if (mode == AmmoDisplayMode.Vehicle)
+		{
+			HelicopterBehaviour helicopter = CurrentVehicle.GetComponent<HelicopterBehaviour>();
 
-            if (helicopter != null)
-                text.text = (helicopter.CurWeapon.AmmoToSpendTilCooldown - helicopter.CurWeapon.CurAmmoSpent).ToString();
-            else
-                text.text = string.Empty;
-        }
-        else if (VehicleDetector.instance != null)
-        {
-            WeaponScript weapon = VehicleDetector.instance.GetComponentInChildren<WeaponManager>().SelectedWeapon;
+			if (helicopter != null)
+				text.text = (helicopter.CurWeapon.AmmoToSpendTilCooldown - helicopter.CurWeapon.CurAmmoSpent).ToString();
+			else
+				text.text = string.Empty;
+		}
+		else if (VehicleDetector.instance != null)
+		{
+			WeaponScript weapon = VehicleDetector.instance.GetComponentInChildren<WeaponManager>().SelectedWeapon;
 
-            if (weapon != null)
-                text.text = weapon.bulletsLeft.ToString();
-        }
-    }
+			if (weapon != null)
+				text.text = weapon.bulletsLeft.ToString();
+		}
+	}
 }

@@ -1,4 +1,4 @@
 public enum AmmoDisplayMode
 {
-    Player, Vehicle
+	Player, Vehicle
 }

@@ -1,7 +1,7 @@
 public enum CameraMode
 {
-    FPS,
-    ThirdPerson,
-    VehicleChase,
-    HelicopterChase
+	FPS,
+	ThirdPerson,
+	VehicleChase,
+	HelicopterChase
 }

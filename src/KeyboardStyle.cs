@@ -1,4 +1,4 @@
 public enum KeyboardStyle
 {
-    wasd, zqsd
+	wasd, zqsd
 }

@@ -1,4 +1,4 @@
 public enum SettingType
 {
-    TimeOfGame, MaxPlayers
+	TimeOfGame, MaxPlayers
 }

@@ -1,5 +1,5 @@
 [System.Serializable]
 public class Team
 {
-    public string teamName;
+	public string teamName;
 }

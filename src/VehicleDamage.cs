@@ -2,43 +2,43 @@ using UnityEngine;
 
 public class VehicleDamage : MonoBehaviour
 {
-    public float Health = 500f;
-    bool Destroyed;
+	public float Health = 500f;
+	bool Destroyed;
 
-    void Awake()
-    {
-        VehicleHandler.instance.Vehicles.Add(this);
-    }
+	void Awake()
+	{
+		VehicleHandler.instance.Vehicles.Add(this);
+	}
 
-    public void ApplyDamage(float damage)
-    {
-        Health -= damage;
+	public void ApplyDamage(float damage)
+	{
+		Health -= damage;
 
-        if (Health <= 0 && !Destroyed)
-        {
-            Destroyed = true;
-            HelicopterBehaviour heli = GetComponent<HelicopterBehaviour>();
-            VehicleBehaviour vehicle = GetComponent<VehicleBehaviour>();
+		if (Health <= 0 && !Destroyed)
+		{
+			Destroyed = true;
+			HelicopterBehaviour heli = GetComponent<HelicopterBehaviour>();
+			VehicleBehaviour vehicle = GetComponent<VehicleBehaviour>();
 
-            if (heli != null)
-            {
-                if (heli.IsBeingDriven)
-                {
-                    heli.ExitVehicle();
-                }
-                heli.origin.NotifyVehicleDestroyed();
-            }
-            if (vehicle != null)
-            {
-                if (vehicle.IsBeingDriven)
-                {
-                    vehicle.ExitVehicle();
-                }
-                vehicle.origin.NotifyVehicleDestroyed();
-            }
+			if (heli != null)
+			{
+				if (heli.IsBeingDriven)
+				{
+					heli.ExitVehicle();
+				}
+				heli.origin.NotifyVehicleDestroyed();
+			}
+			if (vehicle != null)
+			{
+				if (vehicle.IsBeingDriven)
+				{
+					vehicle.ExitVehicle();
+				}
+				vehicle.origin.NotifyVehicleDestroyed();
+			}
 
-            VehicleHandler.instance.Vehicles.Remove(this);
-            PhotonNetwork.Destroy(gameObject);
-        }
-    }
+			VehicleHandler.instance.Vehicles.Remove(this);
+			PhotonNetwork.Destroy(gameObject);
+		}
+	}
 }

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 
 public class VehicleHandler : MonoBehaviour
 {
-    public static VehicleHandler instance;
-    public List<VehicleDamage> Vehicles = new List<VehicleDamage>();
+	public static VehicleHandler instance;
+	public List<VehicleDamage> Vehicles = new List<VehicleDamage>();
 
-    void Awake()
-    {
-        instance = this;
-    }
+	void Awake()
+	{
+		instance = this;
+	}
 }

@@ -3,5 +3,5 @@ using UnityEngine;
 [System.Serializable]
 public class VehicleKind
 {
-    public GameObject actor;
+	public GameObject actor;
 }

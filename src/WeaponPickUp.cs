@@ -2,33 +2,33 @@ using UnityEngine;
 
 public class WeaponPickUp : MonoBehaviour {
 
-    [HideInInspector]
-    public GameObject WeaponToPick;
+	[HideInInspector]
+	public GameObject WeaponToPick;
 
-    public void AssignWeapon(GameObject item)
-    {
-        WeaponToPick = item;
-    }
+	public void AssignWeapon(GameObject item)
+	{
+		WeaponToPick = item;
+	}
 
-    void Update()
-    {
-        if (WeaponToPick == null || RoomMultiplayerMenu.instance.isPaused || !CFInput.GetKeyDown(KeyCode.F))
-        {
-            return;
-        }
+	void Update()
+	{
+		if (WeaponToPick == null || RoomMultiplayerMenu.instance.isPaused || !CFInput.GetKeyDown(KeyCode.F))
+		{
+			return;
+		}
 
-        Weapon weapon = GameResources.instance.GameWeapons.Find(w => w.Name == WeaponToPick.name);
-        WeaponManager manager = GetComponentInChildren<WeaponManager>();
+		Weapon weapon = GameResources.instance.GameWeapons.Find(w => w.Name == WeaponToPick.name);
+		WeaponManager manager = GetComponentInChildren<WeaponManager>();
 
-        GameObject wpn = (GameObject)Instantiate(weapon.Prefab, manager.transform.position + weapon.OffsetFromCamera, Quaternion.identity);
-        wpn.transform.SetParent(manager.transform);
-        wpn.SetActive(false);
-        manager.allWeapons.Add(wpn.GetComponent<WeaponScript>());
+		GameObject wpn = (GameObject)Instantiate(weapon.Prefab, manager.transform.position + weapon.OffsetFromCamera, Quaternion.identity);
+		wpn.transform.SetParent(manager.transform);
+		wpn.SetActive(false);
+		manager.allWeapons.Add(wpn.GetComponent<WeaponScript>());
 
-        manager.StartCoroutine(manager.SwitchWeapons(manager.allWeapons[manager.index].gameObject, wpn));
-        manager.index = manager.allWeapons.Count - 1;
+		manager.StartCoroutine(manager.SwitchWeapons(manager.allWeapons[manager.index].gameObject, wpn));
+		manager.index = manager.allWeapons.Count - 1;
 
-        Destroy(WeaponToPick);
-        WeaponToPick = null;
-    }
+		Destroy(WeaponToPick);
+		WeaponToPick = null;
+	}
 }

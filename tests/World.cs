@@ -9,30 +9,30 @@ using UnityEngine.UI;
 /// <summary>Each test starts the game afresh, with its own PlayerPrefs file, and drives it by the player's commands.</summary>
 public abstract class World : IDisposable
 {
-    protected readonly string Prefs = Path.GetTempFileName();
+	protected readonly string Prefs = Path.GetTempFileName();
 
-    protected World()
-    {
-        Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Prefs);
-        Engine.Quiet = true;
-        Host.Start();
-    }
+	protected World()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Prefs);
+		Engine.Quiet = true;
+		Host.Start();
+	}
 
-    public void Dispose()
-    {
-        File.Delete(Prefs);
-    }
+	public void Dispose()
+	{
+		File.Delete(Prefs);
+	}
 
-    protected void Cmd(params string[] lines)
-    {
-        foreach (string line in lines) Host.Command(line);
-    }
+	protected void Cmd(params string[] lines)
+	{
+		foreach (string line in lines) Host.Command(line);
+	}
 
-    protected void Wait(float seconds) => Host.Frames(seconds);
+	protected void Wait(float seconds) => Host.Frames(seconds);
 
-    protected GameObject Find(string name) => Host.Find(name);
+	protected GameObject Find(string name) => Host.Find(name);
 
-    protected string Text(string name) => Find(name).GetComponent<Text>().text;
+	protected string Text(string name) => Find(name).GetComponent<Text>().text;
 
-    protected bool Printed(string part) => Engine.Lines.ToArray().Any(l => l != null && l.Contains(part));
+	protected bool Printed(string part) => Engine.Lines.ToArray().Any(l => l != null && l.Contains(part));
 }
