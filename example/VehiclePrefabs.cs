@@ -69,18 +69,24 @@ public static class VehiclePrefabs
 	public static void BuildMapPart()
 	{
 		new GameObject("VehicleHandler").AddComponent<VehicleHandler>();
-		Part("HelicopterPad", null, new Vector3(-35, 0, 15)).AddComponent<VehicleSpawn>().VehicleToSpawn = Resources.Load<GameObject>("Helicopter");
-		GameObject jeepPad = Part("JeepPad", null, new Vector3(-35, 0, -15));
-		jeepPad.transform.rotation = Quaternion.Euler(0, 180, 0);
-		jeepPad.AddComponent<VehicleSpawn>().VehicleToSpawn = Resources.Load<GameObject>("Jeep");
-
 		RoomMultiplayerMenu room = Object.FindObjectOfType<RoomMultiplayerMenu>();
+		room.VehicleSpawnPoints = new[] { Pad("RedHelicopterPad", "Helicopter", -35, 0), Pad("BlueHelicopterPad", "Helicopter", 35, 1), Pad("JeepPad", "Jeep", -35, 0) };
+		room.VehicleSpawnPoints[2].point.position = new Vector3(-35, 0, -15);
+		room.VehicleSpawnPoints[2].point.rotation = Quaternion.Euler(0, 180, 0);
+
 		Shield("RedShield", room.team_1.teamName, room.team_1SpawnPoints[0]);
 		Shield("BlueShield", room.team_2.teamName, room.team_2SpawnPoints[0]);
 
 		GameObject kill = Part("KillZone", null, new Vector3(-35, 0.25f, -45));
 		kill.AddComponent<BoxCollider>().size = new Vector3(20, 0.5f, 10);
 		kill.AddComponent<KillPlayerIfTouch>();
+	}
+
+	static VehicleSpawnPoint Pad(string name, string vehicle, float x, int team)
+	{
+		GameObject pad = Part(name, null, new Vector3(x, 0, 15));
+		pad.AddComponent<VehicleSpawn>().VehicleToSpawn = Resources.Load<GameObject>(vehicle);
+		return new VehicleSpawnPoint { point = pad.transform, team = team };
 	}
 
 	static void Shield(string name, string team, Transform spawn)

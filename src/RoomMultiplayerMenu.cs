@@ -10,6 +10,7 @@ public class RoomMultiplayerMenu : MonoBehaviour
 	public Transform[] team_1SpawnPoints;
 	public Transform[] team_2SpawnPoints;
 	public string PlayerPrefab = "Player";
+	public VehicleSpawnPoint[] VehicleSpawnPoints;
 
 	[HideInInspector]
 	public bool isPaused;
@@ -42,6 +43,14 @@ public class RoomMultiplayerMenu : MonoBehaviour
 		PhotonNetwork.player.SetCustomProperties(hash);
 
 		timeLeft = (int)PhotonNetwork.room.customProperties["time"] * 60;
+
+		if (PhotonNetwork.isMasterClient)
+		{
+			foreach (VehicleSpawnPoint spawnPoint in VehicleSpawnPoints)
+			{
+				spawnPoint.point.GetComponent<VehicleSpawn>().Spawn(spawnPoint.team);
+			}
+		}
 	}
 
 	void Update()

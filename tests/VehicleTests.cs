@@ -5,17 +5,17 @@ using Xunit;
 public class VehicleTests : World
 {
 	Transform Me => RoomMultiplayerMenu.instance.Player.transform;
-	GameObject Heli => Find("Helicopter(Clone)");
+	GameObject Heli => VehicleHandler.instance.Vehicles.Select(v => v.gameObject).FirstOrDefault(v => v.GetComponent<HelicopterBehaviour>()?.teamName == "Red");
 	HelicopterBehaviour Behaviour => Heli.GetComponent<HelicopterBehaviour>();
 
-	void Join(float wait = 9.5f)
+	void Join()
 	{
 		Cmd("click PlayAsGuestButton", "click JoinRegionUSButton");
 		Wait(1);
 		Cmd("click ShowCreateButton", "click CreateRoomButton");
 		Wait(1);
 		Cmd("click JoinTeamButton0");
-		Wait(wait);
+		Wait(1);
 	}
 
 	void Board(string vehicle)
@@ -33,23 +33,20 @@ public class VehicleTests : World
 	}
 
 	[Fact]
-	public void PadSpawnsAfterItsTimeButNotWhileItsVehicleStandsThere()
+	public void MasterSpawnsEachPadsVehicleForItsTeamAndRefillsNoOccupiedPad()
 	{
-		Join(7);
-		Assert.Null(Heli);
-		Wait(2.5f);
-		Assert.Equal("Red", Behaviour.teamName);
-		Wait(10);
-		Assert.Single(VehicleHandler.instance.Vehicles, v => v.name == "Helicopter(Clone)");
-		Find("JeepPad").GetComponent<VehicleSpawn>().Spawn(1);
-		Assert.Equal("Blue", VehicleHandler.instance.Vehicles.Last().GetComponent<VehicleBehaviour>().teamName);
+		Join();
+		Assert.Equal(new[] { "Red", "Blue" }, VehicleHandler.instance.Vehicles.Select(v => v.GetComponent<HelicopterBehaviour>()).Where(h => h != null).Select(h => h.teamName));
+		Assert.Equal("Red", Find("Jeep(Clone)").GetComponent<VehicleBehaviour>().teamName);
+		Wait(10.5f);
+		Assert.Equal(3, VehicleHandler.instance.Vehicles.Count);
 	}
 
 	[Fact]
 	public void HelicopterEntersLiftsOffAndLetsThePlayerOutBesideIt()
 	{
 		Join();
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Assert.Equal(CameraMode.HelicopterChase, VehicleDetector.instance.mode);
 		Assert.False(Me.GetComponent<FPScontroller>().enabled);
 		Assert.Null(Find("Rifle(Clone)"));
@@ -76,7 +73,7 @@ public class VehicleTests : World
 	public void NoEntryAgainWithinHalfASecond()
 	{
 		Join();
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Wait(0.6f);
 		Cmd("key E", "key E");
 		Assert.Null(VehicleDetector.instance.CurrentVehicle);
@@ -91,7 +88,7 @@ public class VehicleTests : World
 		Join();
 		GameObject jeep = Find("Jeep(Clone)");
 		jeep.transform.position = new Vector3(-15, 0, 15);
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Cmd("axis Mouse Y -4.67");
 		Cmd("mouse 0 0.55");
 		Assert.Equal("30", Text("AmmoDisplay"));
@@ -110,7 +107,7 @@ public class VehicleTests : World
 		Join();
 		PlayerDamage enemy = Peer("Bob", "Blue", new Vector3(-15, 1, 15));
 		PlayerDamage mate = Peer("Ann", "Red", new Vector3(-35, 1, 40));
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Cmd("key 2", "axis Mouse Y -4.67", "mouse 0 0.55");
 		Wait(1);
 		Assert.Equal(20, enemy.health);
@@ -130,7 +127,7 @@ public class VehicleTests : World
 	public void DestroyedHelicopterPutsItsDriverOutAndItsPadRespawnsIt()
 	{
 		Join();
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Heli.GetComponent<VehicleDamage>().ApplyDamage(1000);
 		Assert.Null(VehicleDetector.instance.CurrentVehicle);
 		Assert.Equal(CameraMode.FPS, VehicleDetector.instance.mode);
@@ -144,7 +141,7 @@ public class VehicleTests : World
 	public void UnattendedHelicopterIsDestroyedAfterTenSeconds()
 	{
 		Join();
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		Wait(0.6f);
 		Cmd("key E");
 		Wait(9.8f);
@@ -207,7 +204,7 @@ public class VehicleTests : World
 	public void PeerCopyFollowsTheStreamAndReplaysShots()
 	{
 		Join();
-		Board("Helicopter(Clone)");
+		Board("RedHelicopterPad");
 		HelicopterBehaviour mine = Behaviour;
 		PhotonPlayer peer = PhotonNetwork.AddPeer("Bob");
 		HelicopterBehaviour copy = PhotonNetwork.InstantiateFor(peer, "Helicopter", new Vector3(0, 0, 40), Quaternion.identity).GetComponent<HelicopterBehaviour>();
