@@ -11,15 +11,13 @@ public class ScoreBoard : MonoBehaviour
 
 	public void AddPlayerSlot(string teamName, int level, string name, string kills, string deaths, string ping)
 	{
-		Transform content;
-		if (teamName == RoomMultiplayerMenu.instance.team_1.teamName)
-			content = TeamAContent;
-		else if (teamName == RoomMultiplayerMenu.instance.team_2.teamName)
-			content = TeamBContent;
-		else
-			return;
+		Transform content = teamName == RoomMultiplayerMenu.instance.team_1.teamName ? TeamAContent : TeamBContent;
+		AddSlot(PlayerSlot, content, level, name, kills, deaths, ping);
+	}
 
-		ScorePlayerSlot slot = Instantiate(PlayerSlot);
+	public static void AddSlot(ScorePlayerSlot prefab, Transform content, int level, string name, string kills, string deaths, string ping)
+	{
+		ScorePlayerSlot slot = Instantiate(prefab);
 		slot.transform.SetParent(content, false);
 		slot.Playername.text = name;
 		slot.Kills.text = kills;

@@ -100,7 +100,6 @@ public class PhotonStream
 	List<object> data;
 	int read;
 	public bool isWriting { get; }
-	public bool isReading => !isWriting;
 	public PhotonStream(bool write, object[] data = null)
 	{
 		isWriting = write;
@@ -116,9 +115,7 @@ public class PhotonView : UnityEngine.MonoBehaviour
 	public int viewID;
 	public PhotonPlayer owner;
 	public PhotonView photonView => this;
-	public bool isSceneView => owner == null;
 	public bool isMine => owner == null ? PhotonNetwork.isMasterClient : owner == PhotonNetwork.player;
-	public int ownerId => owner == null ? 0 : owner.ID;
 
 	public void RPC(string methodName, PhotonTargets target, params object[] parameters)
 	{
@@ -142,7 +139,6 @@ public static class PhotonNetwork
 	public static PhotonPlayer player;
 	public static Room room;
 	public static bool connected, insideLobby;
-	public static bool automaticallySyncScene;
 	static List<Room> rooms = new List<Room>();
 	static List<(string method, object[] args, int frame)> messages = new List<(string, object[], int)>();
 	static int lastPlayerId, lastViewId, serializeFrame;
@@ -150,7 +146,6 @@ public static class PhotonNetwork
 	public static PhotonPlayer[] playerList => room != null ? room.players.ToArray() : new[] { player };
 	public static PhotonPlayer[] otherPlayers => playerList.Where(p => p != player).ToArray();
 	public static bool isMasterClient => room != null && room.master == player;
-	public static bool inRoom => room != null;
 
 	public static void Reset()
 	{

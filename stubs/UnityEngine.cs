@@ -28,7 +28,6 @@ namespace UnityEngine
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Engine.Clone(original, position, rotation, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, position, rotation, null);
 		public static void Destroy(Object obj, float t = 0) => Engine.Destroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -49,7 +48,6 @@ namespace UnityEngine
 		public Transform transform => go.transform;
 		public override string name { get { return go.name; } set { go.name = value; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type t) => go.GetComponent(t);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
@@ -84,11 +82,7 @@ namespace UnityEngine
 		public Coroutine StartCoroutine(string method) => StartCoroutine((IEnumerator)Engine.Call(this, method));
 		public void StopCoroutine(string method) => Engine.coroutines.RemoveAll(c => c.owner == this && c.method == method);
 		public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
-		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 		public void Invoke(string method, float time) => Engine.invokes.Add(new Engine.Invocation { owner = this, method = method, at = Time.time + time });
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-		public bool IsInvoking(string method) => Engine.invokes.Exists(i => i.owner == this && i.method == method);
-		public static void print(object message) => Debug.Log(message);
 	}
 
 	public sealed class GameObject : Object
@@ -170,8 +164,6 @@ namespace UnityEngine
 			foreach (GameObject g in Tree(false)) g.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		}
 		public static GameObject Find(string name) => Engine.objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
-		public static GameObject FindWithTag(string tag) => Engine.objects.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy);
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.objects.Where(g => g.tag == tag && g.activeInHierarchy).ToArray();
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -240,9 +232,6 @@ namespace UnityEngine
 			Vector3 v = Quaternion.Inverse(localRotation) * (local - localPosition);
 			return new Vector3(v.x / localScale.x, v.y / localScale.y, v.z / localScale.z);
 		}
-		public Vector3 TransformDirection(Vector3 d) => rotation * d;
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-		public void Translate(Vector3 d, Space relativeTo = Space.Self) => position += relativeTo == Space.Self ? rotation * d : d;
 		public void Rotate(Vector3 euler, Space relativeTo = Space.Self)
 		{
 			if (relativeTo == Space.Self) localRotation = localRotation * Quaternion.Euler(euler);
@@ -750,25 +739,18 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Print(message?.ToString());
-		public static void LogWarning(object message) => Engine.Print(message?.ToString());
 		public static void LogError(object message) => Engine.Print(message?.ToString());
-		public static void LogFormat(string format, params object[] args) => Engine.Print(string.Format(format, args));
 		public static void LogErrorFormat(string format, params object[] args) => Engine.Print(string.Format(format, args));
-		public static void DrawLine(Vector3 a, Vector3 b) { }
-		public static void DrawRay(Vector3 a, Vector3 d) { }
 	}
 
 	public static class Application
 	{
 		public static string absoluteURL = "";
-		public static bool isPlaying => true;
 		public static string loadedLevelName => Engine.SceneName;
 		public static void OpenURL(string url) => Engine.Print(url);
 		public static void ExternalEval(string script) => Engine.Print(script);
-		public static void ExternalCall(string function, params object[] args) => Engine.Print(function + "(" + string.Join(",", args) + ")");
 		public static void LoadLevel(string name) => Engine.LoadScene(name);
 		public static void LoadLevel(int index) => Engine.LoadScene(index);
-		public static void Quit() { }
 	}
 
 	public enum KeyCode
@@ -832,7 +814,6 @@ namespace UnityEngine
 			float v;
 			return axes.TryGetValue(name, out v) ? v : 0;
 		}
-		public static float GetAxisRaw(string name) => GetAxis(name);
 	}
 
 	public static class PlayerPrefs
@@ -865,8 +846,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue = "") => Get(key) ?? defaultValue;
 		public static int GetInt(string key, int defaultValue = 0) => Get(key) == null ? defaultValue : int.Parse(Get(key), System.Globalization.CultureInfo.InvariantCulture);
 		public static float GetFloat(string key, float defaultValue = 0) => Get(key) == null ? defaultValue : float.Parse(Get(key), System.Globalization.CultureInfo.InvariantCulture);
-		public static bool HasKey(string key) => prefs.ContainsKey(key);
-		public static void Save() { }
 	}
 
 	public static class Resources
@@ -900,7 +879,7 @@ namespace UnityEngine
 		public static string[] names = { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		internal static int level;
 		public static int GetQualityLevel() => level;
-		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Mathf.Clamp(index, 0, names.Length - 1);
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges = true) => level = Math.Max(0, Math.Min(index, names.Length - 1));
 		public static void IncreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(level + 1);
 		public static void DecreaseLevel(bool applyExpensiveChanges = false) => SetQualityLevel(level - 1);
 	}
@@ -908,7 +887,6 @@ namespace UnityEngine
 	public class GUIStyleState
 	{
 		public Texture2D background;
-		public Color textColor;
 	}
 	public class GUIStyle
 	{

@@ -24,7 +24,6 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 	public class Light : Behaviour
 	{
-		public float intensity = 1;
 		public Color color = Color.white;
 	}
 
@@ -48,10 +47,6 @@ namespace UnityEngine
 		{
 			started = Time.time;
 			if (clip != null && !AudioListener.pause) Engine.Print("(sound) " + clip.name);
-		}
-		public void PlayOneShot(AudioClip c, float volumeScale = 1)
-		{
-			if (c != null && !AudioListener.pause) Engine.Print("(sound) " + c.name);
 		}
 		public void Stop() => started = -1;
 	}
@@ -120,7 +115,6 @@ namespace UnityEngine
 		{
 			if (this[name] != null) this[name].time = 0;
 		}
-		public bool IsPlaying(string name) => playing.Exists(s => s.name == name);
 		public bool isPlaying => playing.Count > 0;
 	}
 
@@ -169,7 +163,6 @@ namespace UnityEngine.Events
 	{
 		List<UnityAction> listeners = new List<UnityAction>();
 		public void AddListener(UnityAction a) => listeners.Add(a);
-		public void RemoveAllListeners() => listeners.Clear();
 		public void Invoke()
 		{
 			foreach (UnityAction a in listeners.ToArray()) a();
@@ -200,7 +193,6 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1;
 	}
 	public class InputField : Behaviour
 	{

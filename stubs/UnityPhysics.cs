@@ -79,7 +79,6 @@ namespace UnityEngine
 		}
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) => transform.position = p;
 	}
 
 	public static class Physics
@@ -129,7 +128,6 @@ namespace UnityEngine
 		}
 		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity) => Raycast(origin, direction, out _, maxDistance);
 		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity) => Raycast(ray.origin, ray.direction, out hit, maxDistance);
-		public static Collider[] OverlapSphere(Vector3 position, float radius) => All().Where(c => (c.bounds.ClosestPoint(position) - position).magnitude <= radius).ToArray();
 
 		static bool Overlap(Bounds a, Bounds b, float skin, out Vector3 normal, out float depth)
 		{
