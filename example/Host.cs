@@ -19,6 +19,7 @@ public static class Host
 	{
 		Engine.RealTime = true;
 		Start();
+		Console.WriteLine("Account service: " + AuthAddress);
 		var lines = new BlockingCollection<string>();
 		new Thread(() =>
 		{
