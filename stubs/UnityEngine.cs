@@ -387,9 +387,9 @@ namespace UnityEngine
 				foreach (Text t in g.components.OfType<Text>())
 				{
 					string last;
-					if (!t.isActiveAndEnabled || shown.TryGetValue(t, out last) && last == t.text) continue;
+					if (!t.isActiveAndEnabled || (shown.TryGetValue(t, out last) ? last : "") == t.text) continue;
 					shown[t] = t.text;
-					if (!string.IsNullOrEmpty(t.text)) Print("[" + t.name + "] " + t.text);
+					Print("[" + t.name + "] " + t.text);
 				}
 			foreach (var d in destroys.ToArray())
 				if (d.at <= Time.time)
@@ -412,8 +412,14 @@ namespace UnityEngine
 		public static void ShowAll()
 		{
 			foreach (GameObject g in objects.ToArray())
+			{
 				foreach (Text t in g.components.OfType<Text>())
 					if (t.isActiveAndEnabled && !string.IsNullOrEmpty(t.text)) Print("[" + t.name + "] " + t.text);
+				foreach (InputField f in g.components.OfType<InputField>())
+					if (f.isActiveAndEnabled) Print("[" + f.name + "] " + f.text);
+				foreach (Slider f in g.components.OfType<Slider>())
+					if (f.isActiveAndEnabled) Print("[" + f.name + "] " + f.value);
+			}
 		}
 
 		internal static void Box(string text)
