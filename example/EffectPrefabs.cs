@@ -14,17 +14,17 @@ public static class EffectPrefabs
 		explosion = new GameObject("WFX_Explosion");
 		explosion.AddComponent<CFX_AutodestructWhenNoChildren>();
 		explosion.AddComponent<CFX_ShurikenThreadFix>();
-		GameObject fire = Part("Fire", explosion.transform);
+		GameObject fire = Prefabs.Part("Fire", explosion.transform);
 		fire.AddComponent<ParticleSystem>();
 		fire.AddComponent<CFX_AutoDestructShuriken>();
 		fire.AddComponent<WFX_Demo_RandomDir>();
-		Part("Scorch", explosion.transform).AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
+		Prefabs.Part("Scorch", explosion.transform).AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
 		Engine.Prefab(explosion);
 	}
 
 	public static void BuildMapPart()
 	{
-		GameObject wall = Part("DemoWall", null);
+		GameObject wall = Prefabs.Part("DemoWall", null);
 		wall.transform.position = new Vector3(0, 2.5f, 30);
 		wall.AddComponent<BoxCollider>().size = new Vector3(10, 5, 1);
 		WFX_Demo demo = wall.AddComponent<WFX_Demo>();
@@ -34,17 +34,10 @@ public static class EffectPrefabs
 		IngameInterface ui = MapScene.Hud.GetComponent<IngameInterface>();
 		ui.ReloadingSprite.gameObject.AddComponent<ReloadingSpriteBehaviour>();
 		// Under the menu: the main camera only while the scoreboard or menu shows, never over the player's.
-		GameObject camera = Part("DemoCamera", ui.Menu.transform);
+		GameObject camera = Prefabs.Part("DemoCamera", ui.Menu.transform);
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 2.5f, 15);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<CFX_Demo_RotateCamera>().rotationCenter = wall.transform;
-	}
-
-	static GameObject Part(string name, Transform parent)
-	{
-		GameObject part = new GameObject(name);
-		part.transform.SetParent(parent, false);
-		return part;
 	}
 }

@@ -33,16 +33,16 @@ public static class MainScene
 			manager.AddComponent<Audio>();
 		}
 
-		GameObject login = Ui("LoginInterface", null);
+		GameObject login = Prefabs.Part("LoginInterface", null);
 		LoginInterface loginInterface = login.AddComponent<LoginInterface>();
 		loginInterface.Feedback = Label("Feedback", login.transform, "");
-		loginInterface.Main = Ui("Main", login.transform);
+		loginInterface.Main = Prefabs.Part("Main", login.transform);
 		loginInterface.Username = Field("Username", loginInterface.Main.transform);
 		loginInterface.Password = Field("Password", loginInterface.Main.transform);
 		Button(ButtonAction.Login, loginInterface.Main.transform, "login");
 		Button(ButtonAction.ShowRegister, loginInterface.Main.transform, "login");
 		Button(ButtonAction.PlayAsGuest, loginInterface.Main.transform, "login");
-		loginInterface.Register = Ui("Register", login.transform);
+		loginInterface.Register = Prefabs.Part("Register", login.transform);
 		loginInterface.RegisterUsername = Field("RegisterUsername", loginInterface.Register.transform);
 		loginInterface.RegisterPassword = Field("RegisterPassword", loginInterface.Register.transform);
 		loginInterface.RegisterPasswordConfirm = Field("RegisterPasswordConfirm", loginInterface.Register.transform);
@@ -50,7 +50,7 @@ public static class MainScene
 		Button(ButtonAction.GoLoginMain, loginInterface.Register.transform, "login");
 		loginInterface.Register.SetActive(false);
 
-		GameObject welcome = Ui("WelcomeWindow", null);
+		GameObject welcome = Prefabs.Part("WelcomeWindow", null);
 		WelcomeWindowBehaviour welcomeWindow = welcome.AddComponent<WelcomeWindowBehaviour>();
 		welcomeWindow.PlayerName = Label("PlayerName", welcome.transform, "");
 		welcomeWindow.PlayerLevel = Label("PlayerLevel", welcome.transform, "");
@@ -58,12 +58,12 @@ public static class MainScene
 		RegionButtons(welcome.transform, "");
 		welcome.SetActive(false);
 
-		UIHandler handler = Ui("UIHandler", null).AddComponent<UIHandler>();
+		UIHandler handler = Prefabs.Part("UIHandler", null).AddComponent<UIHandler>();
 		handler.LoginInterface = login;
 		handler.UserInfoAndRegionSelect = welcome;
 
-		LobbyInterface lobby = Ui("LobbyInterface", null).AddComponent<LobbyInterface>();
-		lobby.Lobby = Ui("Lobby", lobby.transform);
+		LobbyInterface lobby = Prefabs.Part("LobbyInterface", null).AddComponent<LobbyInterface>();
+		lobby.Lobby = Prefabs.Part("Lobby", lobby.transform);
 		Transform bar = lobby.Lobby.transform;
 		foreach (ButtonAction action in new[] { ButtonAction.ShowLoadout, ButtonAction.ShowCreate, ButtonAction.ShowFind, ButtonAction.ShowPlayers,
 			ButtonAction.OpenMenuSettings, ButtonAction.OpenChangeRegion, ButtonAction.HowToPlay, ButtonAction.Credits })
@@ -74,7 +74,7 @@ public static class MainScene
 		lobby.Screens = new GameObject[screens.Length];
 		for (int i = 0; i < screens.Length; i++)
 		{
-			lobby.Screens[i] = Ui(screens[i] + "Screen", bar);
+			lobby.Screens[i] = Prefabs.Part(screens[i] + "Screen", bar);
 			lobby.Screens[i].SetActive(false);
 		}
 
@@ -115,38 +115,30 @@ public static class MainScene
 		Label("CreditsText", lobby.Screens[7].transform, "Credits");
 		lobby.Lobby.SetActive(false);
 
-		Ui("Settings", null).AddComponent<Settings>();
-		Ui("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
+		Prefabs.Part("Settings", null).AddComponent<Settings>();
+		Prefabs.Part("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
 		Label("PopupInfoMessage", null, "").gameObject.AddComponent<PopupInfoMessage>();
-		GameObject feedback = Ui("IngameFeedback", null);
+		GameObject feedback = Prefabs.Part("IngameFeedback", null);
 		feedback.AddComponent<Image>();
 		feedback.AddComponent<IngameFeedback>();
 		Label("IngameFeedbackText", feedback.transform, "");
 	}
 
-	static GameObject Ui(string name, Transform parent)
-	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-			go.transform.SetParent(parent, false);
-		return go;
-	}
-
 	static Text Label(string name, Transform parent, string text)
 	{
-		Text label = Ui(name, parent).AddComponent<Text>();
+		Text label = Prefabs.Part(name, parent).AddComponent<Text>();
 		label.text = text;
 		return label;
 	}
 
 	static InputField Field(string name, Transform parent)
 	{
-		return Ui(name, parent).AddComponent<InputField>();
+		return Prefabs.Part(name, parent).AddComponent<InputField>();
 	}
 
 	static MenuButton Button(ButtonAction action, Transform parent, string kind, string suffix = "")
 	{
-		GameObject go = Ui(action + "Button" + suffix, parent);
+		GameObject go = Prefabs.Part(action + "Button" + suffix, parent);
 		go.AddComponent<Image>();
 		MenuButton button = go.AddComponent<MenuButton>();
 		button.action = action;
@@ -164,7 +156,7 @@ public static class MainScene
 
 	static SettingsModifier Modifier(SettingsModifierType type, Transform parent)
 	{
-		SettingsModifier modifier = Ui(type.ToString(), parent).AddComponent<SettingsModifier>();
+		SettingsModifier modifier = Prefabs.Part(type.ToString(), parent).AddComponent<SettingsModifier>();
 		modifier.type = type;
 		return modifier;
 	}
@@ -174,8 +166,8 @@ public static class MainScene
 		IntegerSettingController controller = Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
 		controller.type = type;
 		controller.text = controller.GetComponent<Text>();
-		Ui(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);
-		Ui(name + "Previous", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Previous);
+		Prefabs.Part(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);
+		Prefabs.Part(name + "Previous", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Previous);
 	}
 
 	static void AddWeapon(GameResources resources, string name, int level)

@@ -24,58 +24,58 @@ public static class MapScene
 		Hud = new GameObject("HUD").transform;
 		IngameInterface ui = Hud.gameObject.AddComponent<IngameInterface>();
 
-		ui.Menu = Part("Menu", Hud);
+		ui.Menu = Prefabs.Part("Menu", Hud);
 		Button(ButtonAction.IngameResume, ui.Menu);
 		Button(ButtonAction.IngameChangeTeam, ui.Menu);
 		Button(ButtonAction.IngameSettings, ui.Menu);
 		Button(ButtonAction.IngameDisconnect, ui.Menu);
 
 		ScorePlayerSlot row = Resources.Load<GameObject>("ScoreRow").GetComponent<ScorePlayerSlot>();
-		ui.Scores = Part("Scores", Hud);
+		ui.Scores = Prefabs.Part("Scores", Hud);
 		ui.ScoreBoard = ui.Scores.AddComponent<ScoreBoard>();
 		ui.ScoreBoard.TeamAName = Label("TeamAName", ui.Scores);
 		ui.ScoreBoard.TeamBName = Label("TeamBName", ui.Scores);
-		ui.ScoreBoard.TeamAContent = Part("TeamAContent", ui.Scores.transform).transform;
-		ui.ScoreBoard.TeamBContent = Part("TeamBContent", ui.Scores.transform).transform;
+		ui.ScoreBoard.TeamAContent = Prefabs.Part("TeamAContent", ui.Scores.transform).transform;
+		ui.ScoreBoard.TeamBContent = Prefabs.Part("TeamBContent", ui.Scores.transform).transform;
 		ui.ScoreBoard.PlayerSlot = row;
 		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
 		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
-		ui.ScoresDM = Part("ScoresDM", Hud);
+		ui.ScoresDM = Prefabs.Part("ScoresDM", Hud);
 		ui.DMBoard = ui.ScoresDM.AddComponent<ScoreboardDM>();
-		ui.DMBoard.ScrollContent = Part("ScrollContent", ui.ScoresDM.transform).transform;
+		ui.DMBoard.ScrollContent = Prefabs.Part("ScrollContent", ui.ScoresDM.transform).transform;
 		ui.DMBoard.PlayerSlot = row;
 		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
 		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
-		ui.Settings = Part("Settings", Hud);
+		ui.Settings = Prefabs.Part("Settings", Hud);
 		ui.QualityLevel = Label("QualityLevel", ui.Settings);
-		ui.Sensitivity = Part("SetSensitivity", ui.Settings.transform).AddComponent<Slider>();
+		ui.Sensitivity = Prefabs.Part("SetSensitivity", ui.Settings.transform).AddComponent<Slider>();
 		ui.Sensitivity.minValue = 0.1f;
 		ui.Sensitivity.maxValue = 10f;
 		foreach (SettingsModifierType type in System.Enum.GetValues(typeof(SettingsModifierType)))
 		{
-			GameObject control = type == SettingsModifierType.SetSensitivity ? ui.Sensitivity.gameObject : Part(type.ToString(), ui.Settings.transform);
+			GameObject control = type == SettingsModifierType.SetSensitivity ? ui.Sensitivity.gameObject : Prefabs.Part(type.ToString(), ui.Settings.transform);
 			control.AddComponent<SettingsModifier>().type = type;
 		}
 
-		ui.TimeAndScoresTDM = Part("TimeAndScoresTDM", Hud);
+		ui.TimeAndScoresTDM = Prefabs.Part("TimeAndScoresTDM", Hud);
 		ui.Time = Label("Time", ui.TimeAndScoresTDM);
 		ui.TeamAScore = Label("TeamAScore", ui.TimeAndScoresTDM);
 		ui.TeamBScore = Label("TeamBScore", ui.TimeAndScoresTDM);
-		ui.TimeAndScoresDM = Part("TimeAndScoresDM", Hud);
+		ui.TimeAndScoresDM = Prefabs.Part("TimeAndScoresDM", Hud);
 		ui.TimeDM = Label("TimeDM", ui.TimeAndScoresDM);
 		ui.BestPlayerScore = Label("BestPlayerScore", ui.TimeAndScoresDM);
-		ui.WinScreen = Part("WinScreen", Hud);
+		ui.WinScreen = Prefabs.Part("WinScreen", Hud);
 		ui.WinText = Label("WinText", ui.WinScreen);
 
-		ui.VehicleCrosshair = Part("VehicleCrosshair", Hud).AddComponent<Image>();
-		ui.ReloadingSprite = Part("ReloadingSprite", Hud).AddComponent<Image>();
-		ui.VehicleScope = Part("VehicleScope", Hud).AddComponent<Image>();
+		ui.VehicleCrosshair = Prefabs.Part("VehicleCrosshair", Hud).AddComponent<Image>();
+		ui.ReloadingSprite = Prefabs.Part("ReloadingSprite", Hud).AddComponent<Image>();
+		ui.VehicleScope = Prefabs.Part("VehicleScope", Hud).AddComponent<Image>();
 		ui.VehicleCrosshair.enabled = ui.ReloadingSprite.enabled = ui.VehicleScope.enabled = false;
 
 		Label("PopupInfoMessage", Hud.gameObject).gameObject.AddComponent<PopupInfoMessage>();
-		GameObject feedback = Part("IngameFeedback", Hud);
+		GameObject feedback = Prefabs.Part("IngameFeedback", Hud);
 		feedback.AddComponent<Image>();
 		feedback.AddComponent<IngameFeedback>();
 		Label("IngameFeedbackText", feedback);
@@ -109,21 +109,14 @@ public static class MapScene
 		return point;
 	}
 
-	static GameObject Part(string name, Transform parent)
-	{
-		GameObject part = new GameObject(name);
-		part.transform.SetParent(parent, false);
-		return part;
-	}
-
 	static Text Label(string name, GameObject parent)
 	{
-		return Part(name, parent.transform).AddComponent<Text>();
+		return Prefabs.Part(name, parent.transform).AddComponent<Text>();
 	}
 
 	static MenuButton Button(ButtonAction action, GameObject parent, string name = null)
 	{
-		GameObject button = Part(name ?? action + "Button", parent.transform);
+		GameObject button = Prefabs.Part(name ?? action + "Button", parent.transform);
 		button.AddComponent<Image>();
 		MenuButton menuButton = button.AddComponent<MenuButton>();
 		menuButton.action = action;

@@ -13,23 +13,16 @@ public static class MatchPrefabs
 
 		GameObject row = new GameObject("ScoreRow");
 		ScorePlayerSlot slot = row.AddComponent<ScorePlayerSlot>();
-		slot.Playername = Part<Text>("Playername", row);
-		slot.Kills = Part<Text>("Kills", row);
-		slot.Deaths = Part<Text>("Deaths", row);
-		slot.Ping = Part<Text>("Ping", row);
-		slot.RankSprite = Part<Image>("RankSprite", row);
+		slot.Playername = Prefabs.Part("Playername", row.transform).AddComponent<Text>();
+		slot.Kills = Prefabs.Part("Kills", row.transform).AddComponent<Text>();
+		slot.Deaths = Prefabs.Part("Deaths", row.transform).AddComponent<Text>();
+		slot.Ping = Prefabs.Part("Ping", row.transform).AddComponent<Text>();
+		slot.RankSprite = Prefabs.Part("RankSprite", row.transform).AddComponent<Image>();
 		Resources.Add("ScoreRow", Engine.Prefab(row));
 
 		for (int i = 1; i <= 50; i++)
 		{
 			Resources.Add("icons/" + i, new Sprite { name = "icons/" + i });
 		}
-	}
-
-	static T Part<T>(string name, GameObject parent) where T : Component
-	{
-		GameObject part = new GameObject(name);
-		part.transform.SetParent(parent.transform, false);
-		return part.AddComponent<T>();
 	}
 }

@@ -14,7 +14,7 @@ public static class PlayerPrefabs
 		sniper.AddComponent<SniperAnimation>();
 		SniperScope scope = sniper.AddComponent<SniperScope>();
 		scope.scopeTexture = new Texture2D(1, 1);
-		scope.objectsToDeactivate = new[] { Part("SniperModel", sniper) };
+		scope.objectsToDeactivate = new[] { Prefabs.Part("SniperModel", sniper.transform) };
 		Resources.Add("weapons/Sniper", Engine.Prefab(sniper));
 
 		GameObject player = new GameObject("Player");
@@ -27,20 +27,20 @@ public static class PlayerPrefabs
 		player.AddComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotation;
 		player.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
 
-		GameObject camera = Part("PlayerCamera", player);
+		GameObject camera = Prefabs.Part("PlayerCamera", player.transform);
 		camera.tag = "MainCamera";
 		camera.transform.localPosition = new Vector3(0, 0.8f, 0);
 		camera.AddComponent<Camera>();
 		camera.AddComponent<FPSMouseLook>();
 		VehicleDetector detector = camera.AddComponent<VehicleDetector>();
 
-		GameObject flashlight = Part("Flashlight", camera);
+		GameObject flashlight = Prefabs.Part("Flashlight", camera.transform);
 		Flashlight light = flashlight.AddComponent<Flashlight>();
 		light.flashLight = flashlight.AddComponent<Light>();
 		light.OnOffAudio = new AudioClip("FlashlightClick", 0.1f);
 		detector.ObjectsToDisableWhenUsingVehicle.Add(flashlight);
 
-		GameObject weapons = Part("Weapons", camera);
+		GameObject weapons = Prefabs.Part("Weapons", camera.transform);
 		weapons.AddComponent<WeaponManager>().takeInAudio = new AudioClip("WeaponTakeIn", 0.5f);
 		weapons.AddComponent<WeaponCrosshair>().crosshairTexture = new Texture2D(1, 1);
 
@@ -62,7 +62,7 @@ public static class PlayerPrefabs
 
 	public static void BuildHud(Transform hud)
 	{
-		GameObject ammo = Part("AmmoDisplay", hud.gameObject);
+		GameObject ammo = Prefabs.Part("AmmoDisplay", hud);
 		ammo.AddComponent<Text>();
 		ammo.AddComponent<AmmoDisplay>();
 	}
@@ -83,12 +83,5 @@ public static class PlayerPrefabs
 			animation.AddClip(new AnimationClip(clip, 1f), clip);
 		}
 		return weapon;
-	}
-
-	static GameObject Part(string name, GameObject parent)
-	{
-		GameObject part = new GameObject(name);
-		part.transform.SetParent(parent.transform, false);
-		return part;
 	}
 }

@@ -1,3 +1,5 @@
+using UnityEngine;
+
 // The Resources table: the prefabs, icons and sounds that the game loads by path.
 public static class Prefabs
 {
@@ -7,5 +9,12 @@ public static class Prefabs
 		PlayerPrefabs.Build();
 		VehiclePrefabs.Build();
 		EffectPrefabs.Build();
+	}
+
+	public static GameObject Part(string name, Transform parent)
+	{
+		GameObject part = new GameObject(name);
+		part.transform.SetParent(parent, false);
+		return part;
 	}
 }

@@ -114,8 +114,7 @@ public static class VehiclePrefabs
 
 	static GameObject Part(string name, GameObject parent, Vector3 position)
 	{
-		GameObject part = new GameObject(name);
-		if (parent != null) part.transform.SetParent(parent.transform, false);
+		GameObject part = Prefabs.Part(name, parent?.transform);
 		part.transform.localPosition = position;
 		return part;
 	}
