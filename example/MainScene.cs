@@ -98,6 +98,7 @@ public static class MainScene
 		Button(ButtonAction.RefreshServerList, lobby.Screens[2].transform, "find");
 
 		lobby.Ranking = Label("Ranking", lobby.Screens[3].transform, "");
+		lobby.Position = Label("Position", lobby.Screens[3].transform, "");
 		Button(ButtonAction.GetTop, lobby.Screens[3].transform, "ranking");
 		Button(ButtonAction.GetWorst, lobby.Screens[3].transform, "ranking");
 

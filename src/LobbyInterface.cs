@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,6 +13,7 @@ public class LobbyInterface : MonoBehaviour
 	public Text MapPreview;
 	public Text MatchList;
 	public Text Ranking;
+	public Text Position;
 	public Text QualityLevel;
 	public Slider Sensitivity;
 
@@ -38,6 +40,16 @@ public class LobbyInterface : MonoBehaviour
 			}
 			LoadoutList.text = string.Join("\n", lines);
 		}
+		if (screen == 2 && !Authentication.instance.MyAccount.IsGuest)
+		{
+			StartCoroutine(ShowPositionInRanking());
+		}
+	}
+
+	IEnumerator ShowPositionInRanking()
+	{
+		yield return StartCoroutine(Authentication.instance._GetPositionInRanking());
+		Position.text = "Your position: " + Authentication.instance.MyAccount.PositionInRanking;
 	}
 
 	public void UpdateMapPreview()

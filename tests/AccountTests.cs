@@ -106,9 +106,11 @@ public class AccountTests : World
 		GameResources.instance.GetExp(1);
 		Wait(0.1f);
 		Assert.EndsWith(";cat;2;0;4;1", LoginRow("cat"));
-		Authentication.instance.StartCoroutine(Authentication.instance._GetPositionInRanking());
+		Cmd("click JoinRegionEUButton");
 		Wait(0.1f);
-		Assert.Equal(2, Authentication.instance.MyAccount.PositionInRanking);
+		Cmd("click ShowPlayersButton");
+		Wait(0.1f);
+		Assert.Equal("Your position: 2", Text("Position"));
 	}
 
 	[Fact]
