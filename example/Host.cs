@@ -57,7 +57,7 @@ public static class Host
 		Engine.RegisterScene("Desert", MapScene.Build);
 		Application.LoadLevel("Main");
 		Frame();
-		_ = garter.I;
+		garter.I.protection();
 	}
 
 	public static void Frame()
