@@ -74,9 +74,8 @@ public class AccountService
 				text = account == null || account.password != form["password"] ? "Username or password incorrect." :
 					FormattableString.Invariant($"success;{account.token};{account.username};{account.level};{account.experience};{account.kills};{account.deaths}");
 			}
-			else if (page == "push.php")
+			else if (page == "push.php" && (account = accounts.Find(a => a.token == form["token"])) != null)
 			{
-				account = accounts.Find(a => a.token == form["token"]);
 				account.level = int.Parse(form["level"], CultureInfo.InvariantCulture);
 				account.experience = float.Parse(form["exp"], CultureInfo.InvariantCulture);
 				account.kills = int.Parse(form["kills"], CultureInfo.InvariantCulture);
