@@ -70,9 +70,12 @@ public static class VehiclePrefabs
 	{
 		new GameObject("VehicleHandler").AddComponent<VehicleHandler>();
 		RoomMultiplayerMenu room = Object.FindObjectOfType<RoomMultiplayerMenu>();
-		room.VehicleSpawnPoints = new[] { Pad("RedHelicopterPad", "Helicopter", -35, 0), Pad("BlueHelicopterPad", "Helicopter", 35, 1), Pad("JeepPad", "Jeep", -35, 0) };
-		room.VehicleSpawnPoints[2].point.position = new Vector3(-35, 0, -15);
-		room.VehicleSpawnPoints[2].point.rotation = Quaternion.Euler(0, 180, 0);
+		room.VehicleSpawnPoints = new[]
+		{
+			Pad("RedHelicopterPad", "Helicopter", new Vector3(-35, 0, 15), 0, 0),
+			Pad("BlueHelicopterPad", "Helicopter", new Vector3(35, 0, 15), 0, 1),
+			Pad("JeepPad", "Jeep", new Vector3(-35, 0, -15), 180, 0)
+		};
 
 		Shield("RedShield", room.team_1.teamName, room.team_1SpawnPoints[0]);
 		Shield("BlueShield", room.team_2.teamName, room.team_2SpawnPoints[0]);
@@ -82,9 +85,10 @@ public static class VehiclePrefabs
 		kill.AddComponent<KillPlayerIfTouch>();
 	}
 
-	static VehicleSpawnPoint Pad(string name, string vehicle, float x, int team)
+	static VehicleSpawnPoint Pad(string name, string vehicle, Vector3 position, float heading, int team)
 	{
-		GameObject pad = Part(name, null, new Vector3(x, 0, 15));
+		GameObject pad = Part(name, null, position);
+		pad.transform.rotation = Quaternion.Euler(0, heading, 0);
 		pad.AddComponent<VehicleSpawn>().VehicleToSpawn = Resources.Load<GameObject>(vehicle);
 		return new VehicleSpawnPoint { point = pad.transform, team = team };
 	}
