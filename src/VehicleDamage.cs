@@ -37,8 +37,12 @@ public class VehicleDamage : MonoBehaviour
 				vehicle.origin.NotifyVehicleDestroyed();
 			}
 
-			VehicleHandler.instance.Vehicles.Remove(this);
 			PhotonNetwork.Destroy(gameObject);
 		}
+	}
+
+	void OnDestroy()
+	{
+		VehicleHandler.instance.Vehicles.Remove(this);
 	}
 }
