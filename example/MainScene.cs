@@ -35,26 +35,26 @@ public static class MainScene
 
 		GameObject login = Prefabs.Part("LoginInterface", null);
 		LoginInterface loginInterface = login.AddComponent<LoginInterface>();
-		loginInterface.Feedback = Label("Feedback", login.transform, "");
+		loginInterface.Feedback = Prefabs.Label("Feedback", login.transform);
 		loginInterface.Main = Prefabs.Part("Main", login.transform);
 		loginInterface.Username = Field("Username", loginInterface.Main.transform);
 		loginInterface.Password = Field("Password", loginInterface.Main.transform);
-		Button(ButtonAction.Login, loginInterface.Main.transform, "login");
-		Button(ButtonAction.ShowRegister, loginInterface.Main.transform, "login");
-		Button(ButtonAction.PlayAsGuest, loginInterface.Main.transform, "login");
+		Prefabs.Button(ButtonAction.Login, loginInterface.Main.transform, "login");
+		Prefabs.Button(ButtonAction.ShowRegister, loginInterface.Main.transform, "login");
+		Prefabs.Button(ButtonAction.PlayAsGuest, loginInterface.Main.transform, "login");
 		loginInterface.Register = Prefabs.Part("Register", login.transform);
 		loginInterface.RegisterUsername = Field("RegisterUsername", loginInterface.Register.transform);
 		loginInterface.RegisterPassword = Field("RegisterPassword", loginInterface.Register.transform);
 		loginInterface.RegisterPasswordConfirm = Field("RegisterPasswordConfirm", loginInterface.Register.transform);
-		Button(ButtonAction.Register, loginInterface.Register.transform, "login");
-		Button(ButtonAction.GoLoginMain, loginInterface.Register.transform, "login");
+		Prefabs.Button(ButtonAction.Register, loginInterface.Register.transform, "login");
+		Prefabs.Button(ButtonAction.GoLoginMain, loginInterface.Register.transform, "login");
 		loginInterface.Register.SetActive(false);
 
 		GameObject welcome = Prefabs.Part("WelcomeWindow", null);
 		WelcomeWindowBehaviour welcomeWindow = welcome.AddComponent<WelcomeWindowBehaviour>();
-		welcomeWindow.PlayerName = Label("PlayerName", welcome.transform, "");
-		welcomeWindow.PlayerLevel = Label("PlayerLevel", welcome.transform, "");
-		welcomeWindow.PlayerExperience = Label("PlayerExperience", welcome.transform, "");
+		welcomeWindow.PlayerName = Prefabs.Label("PlayerName", welcome.transform);
+		welcomeWindow.PlayerLevel = Prefabs.Label("PlayerLevel", welcome.transform);
+		welcomeWindow.PlayerExperience = Prefabs.Label("PlayerExperience", welcome.transform);
 		RegionButtons(welcome.transform, "");
 		welcome.SetActive(false);
 
@@ -67,9 +67,9 @@ public static class MainScene
 		Transform bar = lobby.Lobby.transform;
 		foreach (ButtonAction action in new[] { ButtonAction.ShowLoadout, ButtonAction.ShowCreate, ButtonAction.ShowFind, ButtonAction.ShowPlayers,
 			ButtonAction.OpenMenuSettings, ButtonAction.OpenChangeRegion, ButtonAction.HowToPlay, ButtonAction.Credits })
-			Button(action, bar, "screen");
+			Prefabs.Button(action, bar, "screen");
 		foreach (ButtonAction action in new[] { ButtonAction.OpenMoreGames, ButtonAction.OpenDeveloperGames, ButtonAction.OpenPlayStoreDiana, ButtonAction.OpenPlayStoreTata })
-			Button(action, bar, "link");
+			Prefabs.Button(action, bar, "link");
 		string[] screens = { "Loadout", "Create", "Find", "Players", "MenuSettings", "ChangeRegion", "HowToPlay", "Credits" };
 		lobby.Screens = new GameObject[screens.Length];
 		for (int i = 0; i < screens.Length; i++)
@@ -78,33 +78,33 @@ public static class MainScene
 			lobby.Screens[i].SetActive(false);
 		}
 
-		lobby.LoadoutList = Label("LoadoutList", lobby.Screens[0].transform, "");
+		lobby.LoadoutList = Prefabs.Label("LoadoutList", lobby.Screens[0].transform);
 
 		Transform create = lobby.Screens[1].transform;
-		lobby.MapPreview = Label("MapPreview", create, "");
+		lobby.MapPreview = Prefabs.Label("MapPreview", create);
 		for (int i = 0; i < Maps.Length; i++)
 		{
-			GameObject slot = Label("Map" + i, create, Maps[i]).gameObject;
+			GameObject slot = Prefabs.Label("Map" + i, create, Maps[i]).gameObject;
 			slot.AddComponent<MapSlotButton>().MapId = i;
 			slot.AddComponent<Button>().onClick.AddListener(lobby.UpdateMapPreview);
 		}
-		Label("TDM", create, "Team Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "TDM";
-		Label("DM", create, "Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "DM";
+		Prefabs.Label("TDM", create, "Team Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "TDM";
+		Prefabs.Label("DM", create, "Deathmatch").gameObject.AddComponent<SetGameModeButton>().ModeToSet = "DM";
 		Setting(SettingType.TimeOfGame, "RoundTime", create, TimeOptions[1]);
 		Setting(SettingType.MaxPlayers, "MaxPlayers", create, MaxPlayersOptions[1]);
-		Button(ButtonAction.CreateRoom, create, "create");
+		Prefabs.Button(ButtonAction.CreateRoom, create, "create");
 
-		lobby.MatchList = Label("MatchList", lobby.Screens[2].transform, "");
-		Button(ButtonAction.RefreshServerList, lobby.Screens[2].transform, "find");
+		lobby.MatchList = Prefabs.Label("MatchList", lobby.Screens[2].transform);
+		Prefabs.Button(ButtonAction.RefreshServerList, lobby.Screens[2].transform, "find");
 
-		lobby.Ranking = Label("Ranking", lobby.Screens[3].transform, "");
-		lobby.Position = Label("Position", lobby.Screens[3].transform, "");
-		Button(ButtonAction.GetTop, lobby.Screens[3].transform, "ranking");
-		Button(ButtonAction.GetWorst, lobby.Screens[3].transform, "ranking");
+		lobby.Ranking = Prefabs.Label("Ranking", lobby.Screens[3].transform);
+		lobby.Position = Prefabs.Label("Position", lobby.Screens[3].transform);
+		Prefabs.Button(ButtonAction.GetTop, lobby.Screens[3].transform, "ranking");
+		Prefabs.Button(ButtonAction.GetWorst, lobby.Screens[3].transform, "ranking");
 
 		Transform settings = lobby.Screens[4].transform;
 		Modifier(SettingsModifierType.PrevQual, settings);
-		lobby.QualityLevel = Label("QualityLevel", settings, "");
+		lobby.QualityLevel = Prefabs.Label("QualityLevel", settings);
 		Modifier(SettingsModifierType.NextQual, settings);
 		lobby.Sensitivity = Modifier(SettingsModifierType.SetSensitivity, settings).gameObject.AddComponent<Slider>();
 		lobby.Sensitivity.maxValue = 10f;
@@ -112,24 +112,17 @@ public static class MainScene
 		Modifier(SettingsModifierType.SetStyleZQSD, settings);
 
 		RegionButtons(lobby.Screens[5].transform, "2");
-		Label("HowToPlayText", lobby.Screens[6].transform, "WASD or ZQSD: move. Mouse: look and fire. R: reload. E: enter or exit a vehicle. Tab: scoreboard.");
-		Label("CreditsText", lobby.Screens[7].transform, "Credits");
+		Prefabs.Label("HowToPlayText", lobby.Screens[6].transform, "WASD or ZQSD: move. Mouse: look and fire. R: reload. E: enter or exit a vehicle. Tab: scoreboard.");
+		Prefabs.Label("CreditsText", lobby.Screens[7].transform, "Credits");
 		lobby.Lobby.SetActive(false);
 
 		Prefabs.Part("Settings", null).AddComponent<Settings>();
 		Prefabs.Part("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
-		Label("PopupInfoMessage", null, "").gameObject.AddComponent<PopupInfoMessage>();
+		Prefabs.Label("PopupInfoMessage", null).gameObject.AddComponent<PopupInfoMessage>();
 		GameObject feedback = Prefabs.Part("IngameFeedback", null);
 		feedback.AddComponent<Image>();
 		feedback.AddComponent<IngameFeedback>();
-		Label("IngameFeedbackText", feedback.transform, "");
-	}
-
-	static Text Label(string name, Transform parent, string text)
-	{
-		Text label = Prefabs.Part(name, parent).AddComponent<Text>();
-		label.text = text;
-		return label;
+		Prefabs.Label("IngameFeedbackText", feedback.transform);
 	}
 
 	static InputField Field(string name, Transform parent)
@@ -137,22 +130,10 @@ public static class MainScene
 		return Prefabs.Part(name, parent).AddComponent<InputField>();
 	}
 
-	static MenuButton Button(ButtonAction action, Transform parent, string kind, string suffix = "")
-	{
-		GameObject go = Prefabs.Part(action + "Button" + suffix, parent);
-		go.AddComponent<Image>();
-		MenuButton button = go.AddComponent<MenuButton>();
-		button.action = action;
-		button.kind = kind;
-		button.SelectedColor = Color.green;
-		return button;
-	}
-
 	static void RegionButtons(Transform parent, string suffix)
 	{
-		Button(ButtonAction.JoinRegionUS, parent, "region", suffix);
-		Button(ButtonAction.JoinRegionEU, parent, "region", suffix);
-		Button(ButtonAction.JoinRegionAS, parent, "region", suffix);
+		foreach (ButtonAction action in new[] { ButtonAction.JoinRegionUS, ButtonAction.JoinRegionEU, ButtonAction.JoinRegionAS })
+			Prefabs.Button(action, parent, "region", action + "Button" + suffix);
 	}
 
 	static SettingsModifier Modifier(SettingsModifierType type, Transform parent)
@@ -164,7 +145,7 @@ public static class MainScene
 
 	static void Setting(SettingType type, string name, Transform parent, int value)
 	{
-		IntegerSettingController controller = Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
+		IntegerSettingController controller = Prefabs.Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
 		controller.type = type;
 		controller.text = controller.GetComponent<Text>();
 		Prefabs.Part(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);

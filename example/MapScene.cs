@@ -25,31 +25,31 @@ public static class MapScene
 		IngameInterface ui = Hud.gameObject.AddComponent<IngameInterface>();
 
 		ui.Menu = Prefabs.Part("Menu", Hud);
-		Button(ButtonAction.IngameResume, ui.Menu);
-		Button(ButtonAction.IngameChangeTeam, ui.Menu);
-		Button(ButtonAction.IngameSettings, ui.Menu);
-		Button(ButtonAction.IngameDisconnect, ui.Menu);
+		Prefabs.Button(ButtonAction.IngameResume, ui.Menu.transform, "Ingame");
+		Prefabs.Button(ButtonAction.IngameChangeTeam, ui.Menu.transform, "Ingame");
+		Prefabs.Button(ButtonAction.IngameSettings, ui.Menu.transform, "Ingame");
+		Prefabs.Button(ButtonAction.IngameDisconnect, ui.Menu.transform, "Ingame");
 
 		ScorePlayerSlot row = Resources.Load<GameObject>("ScoreRow").GetComponent<ScorePlayerSlot>();
 		ui.Scores = Prefabs.Part("Scores", Hud);
 		ui.ScoreBoard = ui.Scores.AddComponent<ScoreBoard>();
-		ui.ScoreBoard.TeamAName = Label("TeamAName", ui.Scores);
-		ui.ScoreBoard.TeamBName = Label("TeamBName", ui.Scores);
+		ui.ScoreBoard.TeamAName = Prefabs.Label("TeamAName", ui.Scores.transform);
+		ui.ScoreBoard.TeamBName = Prefabs.Label("TeamBName", ui.Scores.transform);
 		ui.ScoreBoard.TeamAContent = Prefabs.Part("TeamAContent", ui.Scores.transform).transform;
 		ui.ScoreBoard.TeamBContent = Prefabs.Part("TeamBContent", ui.Scores.transform).transform;
 		ui.ScoreBoard.PlayerSlot = row;
-		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
-		Button(ButtonAction.JoinTeam, ui.Scores, "JoinTeamButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
+		Prefabs.Button(ButtonAction.JoinTeam, ui.Scores.transform, "Ingame", "JoinTeamButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
+		Prefabs.Button(ButtonAction.JoinTeam, ui.Scores.transform, "Ingame", "JoinTeamButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
 		ui.ScoresDM = Prefabs.Part("ScoresDM", Hud);
 		ui.DMBoard = ui.ScoresDM.AddComponent<ScoreboardDM>();
 		ui.DMBoard.ScrollContent = Prefabs.Part("ScrollContent", ui.ScoresDM.transform).transform;
 		ui.DMBoard.PlayerSlot = row;
-		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
-		Button(ButtonAction.JoinTeam, ui.ScoresDM, "JoinTeamDMButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
+		Prefabs.Button(ButtonAction.JoinTeam, ui.ScoresDM.transform, "Ingame", "JoinTeamDMButton0").gameObject.AddComponent<TeamPicker>().TeamID = 0;
+		Prefabs.Button(ButtonAction.JoinTeam, ui.ScoresDM.transform, "Ingame", "JoinTeamDMButton1").gameObject.AddComponent<TeamPicker>().TeamID = 1;
 
 		ui.Settings = Prefabs.Part("Settings", Hud);
-		ui.QualityLevel = Label("QualityLevel", ui.Settings);
+		ui.QualityLevel = Prefabs.Label("QualityLevel", ui.Settings.transform);
 		ui.Sensitivity = Prefabs.Part("SetSensitivity", ui.Settings.transform).AddComponent<Slider>();
 		ui.Sensitivity.minValue = 0.1f;
 		ui.Sensitivity.maxValue = 10f;
@@ -60,25 +60,25 @@ public static class MapScene
 		}
 
 		ui.TimeAndScoresTDM = Prefabs.Part("TimeAndScoresTDM", Hud);
-		ui.Time = Label("Time", ui.TimeAndScoresTDM);
-		ui.TeamAScore = Label("TeamAScore", ui.TimeAndScoresTDM);
-		ui.TeamBScore = Label("TeamBScore", ui.TimeAndScoresTDM);
+		ui.Time = Prefabs.Label("Time", ui.TimeAndScoresTDM.transform);
+		ui.TeamAScore = Prefabs.Label("TeamAScore", ui.TimeAndScoresTDM.transform);
+		ui.TeamBScore = Prefabs.Label("TeamBScore", ui.TimeAndScoresTDM.transform);
 		ui.TimeAndScoresDM = Prefabs.Part("TimeAndScoresDM", Hud);
-		ui.TimeDM = Label("TimeDM", ui.TimeAndScoresDM);
-		ui.BestPlayerScore = Label("BestPlayerScore", ui.TimeAndScoresDM);
+		ui.TimeDM = Prefabs.Label("TimeDM", ui.TimeAndScoresDM.transform);
+		ui.BestPlayerScore = Prefabs.Label("BestPlayerScore", ui.TimeAndScoresDM.transform);
 		ui.WinScreen = Prefabs.Part("WinScreen", Hud);
-		ui.WinText = Label("WinText", ui.WinScreen);
+		ui.WinText = Prefabs.Label("WinText", ui.WinScreen.transform);
 
 		ui.VehicleCrosshair = Prefabs.Part("VehicleCrosshair", Hud).AddComponent<Image>();
 		ui.ReloadingSprite = Prefabs.Part("ReloadingSprite", Hud).AddComponent<Image>();
 		ui.VehicleScope = Prefabs.Part("VehicleScope", Hud).AddComponent<Image>();
 		ui.VehicleCrosshair.enabled = ui.ReloadingSprite.enabled = ui.VehicleScope.enabled = false;
 
-		Label("PopupInfoMessage", Hud.gameObject).gameObject.AddComponent<PopupInfoMessage>();
+		Prefabs.Label("PopupInfoMessage", Hud).gameObject.AddComponent<PopupInfoMessage>();
 		GameObject feedback = Prefabs.Part("IngameFeedback", Hud);
 		feedback.AddComponent<Image>();
 		feedback.AddComponent<IngameFeedback>();
-		Label("IngameFeedbackText", feedback);
+		Prefabs.Label("IngameFeedbackText", feedback.transform);
 
 		PlayerPrefabs.BuildHud(Hud);
 		PlayerPrefabs.BuildMapPart();
@@ -107,20 +107,5 @@ public static class MapScene
 		point.position = new Vector3(x, 1, 0);
 		point.rotation = Quaternion.Euler(0, heading, 0);
 		return point;
-	}
-
-	static Text Label(string name, GameObject parent)
-	{
-		return Prefabs.Part(name, parent.transform).AddComponent<Text>();
-	}
-
-	static MenuButton Button(ButtonAction action, GameObject parent, string name = null)
-	{
-		GameObject button = Prefabs.Part(name ?? action + "Button", parent.transform);
-		button.AddComponent<Image>();
-		MenuButton menuButton = button.AddComponent<MenuButton>();
-		menuButton.action = action;
-		menuButton.kind = "Ingame";
-		return menuButton;
 	}
 }

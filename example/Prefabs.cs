@@ -1,4 +1,5 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 // The Resources table: the prefabs, icons and sounds that the game loads by path.
 public static class Prefabs
@@ -16,5 +17,23 @@ public static class Prefabs
 		GameObject part = new GameObject(name);
 		part.transform.SetParent(parent, false);
 		return part;
+	}
+
+	public static Text Label(string name, Transform parent, string text = "")
+	{
+		Text label = Part(name, parent).AddComponent<Text>();
+		label.text = text;
+		return label;
+	}
+
+	public static MenuButton Button(ButtonAction action, Transform parent, string kind, string name = null)
+	{
+		GameObject go = Part(name ?? action + "Button", parent);
+		go.AddComponent<Image>();
+		MenuButton button = go.AddComponent<MenuButton>();
+		button.action = action;
+		button.kind = kind;
+		button.SelectedColor = Color.green;
+		return button;
 	}
 }

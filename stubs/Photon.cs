@@ -141,7 +141,7 @@ public static class PhotonNetwork
 	public static bool connected, insideLobby;
 	static List<Room> rooms = new List<Room>();
 	static List<(string method, object[] args, int frame)> messages = new List<(string, object[], int)>();
-	static int lastPlayerId, lastViewId, serializeFrame;
+	static int lastPlayerId, lastViewId;
 
 	public static PhotonPlayer[] playerList => room != null ? room.players.ToArray() : new[] { player };
 	public static PhotonPlayer[] otherPlayers => playerList.Where(p => p != player).ToArray();
@@ -159,7 +159,7 @@ public static class PhotonNetwork
 
 	internal static void Send(string method, params object[] args) => messages.Add((method, args, Time.frameCount));
 
-	// Delivers the callbacks queued before the last frame, and streams the owned views ten times a second.
+	// Delivers the callbacks queued before the last frame.
 	public static void Tick()
 	{
 		var now = messages.Where(m => m.frame < Time.frameCount - 1).ToArray();
@@ -167,11 +167,6 @@ public static class PhotonNetwork
 		foreach (var m in now)
 			foreach (UnityEngine.MonoBehaviour b in UnityEngine.Object.FindObjectsOfType<UnityEngine.MonoBehaviour>())
 				if (b.isActiveAndEnabled && Engine.Method(b.GetType(), m.method) != null) Engine.Call(b, m.method, m.args);
-		if (room == null || ++serializeFrame % 6 != 0) return;
-		foreach (PhotonView v in UnityEngine.Object.FindObjectsOfType<PhotonView>().Where(v => v.isMine))
-			foreach (UnityEngine.MonoBehaviour b in v.GetComponents<UnityEngine.MonoBehaviour>())
-				if (b.isActiveAndEnabled && Engine.Method(b.GetType(), "OnPhotonSerializeView") != null)
-					Engine.Call(b, "OnPhotonSerializeView", new PhotonStream(true), new PhotonMessageInfo { sender = player, photonView = v });
 	}
 
 	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
