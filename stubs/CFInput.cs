@@ -5,9 +5,7 @@ public static class CFInput
 {
 	public static bool GetKey(KeyCode key) => Input.GetKey(key);
 	public static bool GetKeyDown(KeyCode key) => Input.GetKeyDown(key);
-	public static bool GetKeyUp(KeyCode key) => Input.GetKeyUp(key);
 	public static float GetAxis(string axis) => Input.GetAxis(axis);
 	public static bool GetMouseButton(int button) => Input.GetMouseButton(button);
 	public static bool GetMouseButtonDown(int button) => Input.GetMouseButtonDown(button);
-	public static bool GetMouseButtonUp(int button) => Input.GetMouseButtonUp(button);
 }

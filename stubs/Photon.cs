@@ -58,7 +58,6 @@ public class PhotonPlayer
 	public void SetCustomProperties(ExitGames.Client.Photon.Hashtable properties)
 	{
 		foreach (var p in properties) customProperties[p.Key] = p.Value;
-		if (PhotonNetwork.room != null) PhotonNetwork.Send("OnPhotonPlayerPropertiesChanged", new object[] { this, properties });
 	}
 	public override string ToString() => name;
 }
@@ -138,7 +137,7 @@ public static class PhotonNetwork
 {
 	public static PhotonPlayer player;
 	public static Room room;
-	public static bool connected, insideLobby;
+	public static bool connected;
 	static List<Room> rooms = new List<Room>();
 	static List<(string method, object[] args, int frame)> messages = new List<(string, object[], int)>();
 	static int lastPlayerId, lastViewId;
@@ -152,7 +151,7 @@ public static class PhotonNetwork
 		rooms.Clear();
 		messages.Clear();
 		room = null;
-		connected = insideLobby = false;
+		connected = false;
 		lastPlayerId = lastViewId = 0;
 		player = new PhotonPlayer(true, ++lastPlayerId, "");
 	}
@@ -171,7 +170,7 @@ public static class PhotonNetwork
 
 	public static bool ConnectToRegion(CloudRegionCode region, string gameVersion)
 	{
-		connected = insideLobby = true;
+		connected = true;
 		Send("OnConnectedToMaster");
 		Send("OnJoinedLobby");
 		return true;
@@ -180,8 +179,7 @@ public static class PhotonNetwork
 	public static void Disconnect()
 	{
 		if (room != null) Leave();
-		connected = insideLobby = false;
-		Send("OnDisconnectedFromPhoton");
+		connected = false;
 	}
 
 	public static int GetPing() => 0;
@@ -191,15 +189,11 @@ public static class PhotonNetwork
 	public static bool CreateRoom(string roomName, RoomOptions options, TypedLobby typedLobby)
 	{
 		if (!connected || room != null || rooms.Exists(r => r.name == roomName))
-		{
-			Send("OnPhotonCreateRoomFailed", new object[] { new object[] { (short)32766, "A game with the specified id already exist." } });
 			return false;
-		}
 		room = new Room { name = roomName ?? Guid.NewGuid().ToString(), maxPlayers = options.MaxPlayers, open = options.IsOpen, visible = options.IsVisible, master = player };
 		if (options.CustomRoomProperties != null) room.SetCustomProperties(options.CustomRoomProperties);
 		room.players.Add(player);
 		rooms.Add(room);
-		insideLobby = false;
 		Send("OnCreatedRoom");
 		Send("OnJoinedRoom");
 		return true;
@@ -252,7 +246,6 @@ public static class PhotonNetwork
 	{
 		PhotonPlayer peer = new PhotonPlayer(false, ++lastPlayerId, name);
 		room.players.Add(peer);
-		Send("OnPhotonPlayerConnected", peer);
 		return peer;
 	}
 

@@ -264,7 +264,6 @@ namespace UnityEngine
 		internal float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
-	public class WaitForEndOfFrame : YieldInstruction { }
 
 	/// <summary>The host's handle on the world: frames, scenes, prefabs, clicks and the printed screen.</summary>
 	public static class Engine
@@ -769,18 +768,18 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
+		static HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), tapped = new HashSet<KeyCode>();
 		static Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition;
 
 		internal static void Reset()
 		{
-			held.Clear(); down.Clear(); up.Clear(); tapped.Clear(); axes.Clear();
+			held.Clear(); down.Clear(); tapped.Clear(); axes.Clear();
 			mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
 		}
 		internal static void EndFrame()
 		{
-			down.Clear(); up.Clear(); axes.Clear();
+			down.Clear(); axes.Clear();
 			foreach (KeyCode k in tapped) held.Remove(k);
 			tapped.Clear();
 		}
@@ -800,7 +799,7 @@ namespace UnityEngine
 		public static void Hold(KeyCode k, bool on)
 		{
 			if (on && held.Add(k)) down.Add(k);
-			if (!on && held.Remove(k)) up.Add(k);
+			if (!on) held.Remove(k);
 		}
 		public static void PressMouse(int button) => Press(KeyCode.Mouse0 + button);
 		public static void HoldMouse(int button, bool on) => Hold(KeyCode.Mouse0 + button, on);
@@ -808,13 +807,10 @@ namespace UnityEngine
 
 		public static bool GetKey(KeyCode k) => held.Contains(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-		public static bool GetKeyUp(KeyCode k) => up.Contains(k);
 		public static bool GetKey(string k) => GetKey(Parse(k));
 		public static bool GetKeyDown(string k) => GetKeyDown(Parse(k));
-		public static bool GetKeyUp(string k) => GetKeyUp(Parse(k));
 		public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
 		public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
-		public static bool GetMouseButtonUp(int b) => GetKeyUp(KeyCode.Mouse0 + b);
 		public static float GetAxis(string name)
 		{
 			float v;
@@ -901,7 +897,7 @@ namespace UnityEngine
 	}
 	public class GUISkin
 	{
-		public GUIStyle box = new GUIStyle(), label = new GUIStyle();
+		public GUIStyle box = new GUIStyle();
 	}
 	public static class GUI
 	{
@@ -909,7 +905,6 @@ namespace UnityEngine
 		public static GUISkin skin = new GUISkin();
 		public static void Box(Rect position, string text) => Engine.Box(text);
 		public static void Box(Rect position, string text, GUIStyle style) => Engine.Box(text);
-		public static void Label(Rect position, string text) => Engine.Box(text);
 		public static void DrawTexture(Rect position, Texture image) { }
 	}
 	public static class Gizmos
