@@ -61,6 +61,7 @@ public static class MainScene
 		UIHandler handler = Prefabs.Part("UIHandler", null).AddComponent<UIHandler>();
 		handler.LoginInterface = login;
 		handler.UserInfoAndRegionSelect = welcome;
+		login.SetActive(Authentication.instance == null || string.IsNullOrEmpty(Authentication.instance.MyAccount.username));
 
 		LobbyInterface lobby = Prefabs.Part("LobbyInterface", null).AddComponent<LobbyInterface>();
 		lobby.Lobby = Prefabs.Part("Lobby", lobby.transform);
@@ -148,6 +149,8 @@ public static class MainScene
 		IntegerSettingController controller = Prefabs.Label(name, parent, value.ToString()).gameObject.AddComponent<IntegerSettingController>();
 		controller.type = type;
 		controller.text = controller.GetComponent<Text>();
+		if (ConnectMenu.instance != null)
+			controller.Feed();
 		Prefabs.Part(name + "Next", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Next);
 		Prefabs.Part(name + "Previous", parent).AddComponent<UnityEngine.UI.Button>().onClick.AddListener(controller.Previous);
 	}

@@ -15,6 +15,7 @@ public class ConnectMenu : MonoBehaviour
 	public int roundDuration;
 	public int maxPlayers;
 	public List<Weapon> Loadout = new List<Weapon>();
+	int roomsCreated;
 
 	private void Awake()
 	{
@@ -38,7 +39,7 @@ public class ConnectMenu : MonoBehaviour
 		options.CustomRoomProperties.Add("map", Maps[selectedMap]);
 		options.CustomRoomProperties.Add("time", timeOptions[roundDuration]);
 		options.CustomRoomPropertiesForLobby = new string[] { "GameMode", "map", "time" };
-		PhotonNetwork.CreateRoom(PhotonNetwork.player.name, options, TypedLobby.Default);
+		PhotonNetwork.CreateRoom(PhotonNetwork.player.name + " #" + ++roomsCreated, options, TypedLobby.Default);
 	}
 
 	void OnJoinedRoom()

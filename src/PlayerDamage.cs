@@ -26,6 +26,7 @@ public class PlayerDamage : Photon.MonoBehaviour
 		{
 			Hashtable hash = new Hashtable();
 			hash.Add("Kills", (int)PhotonNetwork.player.customProperties["Kills"] + 1);
+			Authentication.instance.MyAccount.kills += 1;
 			PhotonNetwork.player.SetCustomProperties(hash);
 			GameResources.instance.GetExp(GameResources.instance.ExpForKill);
 		}
@@ -33,6 +34,7 @@ public class PlayerDamage : Photon.MonoBehaviour
 		{
 			Hashtable hash = new Hashtable();
 			hash.Add("Deaths", (int)PhotonNetwork.player.customProperties["Deaths"] + 1);
+			Authentication.instance.MyAccount.deaths += 1;
 			PhotonNetwork.player.SetCustomProperties(hash);
 			PhotonNetwork.Destroy(gameObject);
 			IngameInterface.instance.FeedScoreboard();

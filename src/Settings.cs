@@ -21,6 +21,7 @@ public class Settings : MonoBehaviour {
 
 	public void OnStart()
 	{
+		style = (KeyboardStyle)PlayerPrefs.GetInt("style");
 		// PlayerPrefs returns 0 for a missing key, so 0 means never saved and falls back to the
 		// 1.5 default.
 		if(PlayerPrefs.GetFloat("sensitivity") != 0)
@@ -58,9 +59,9 @@ public class Settings : MonoBehaviour {
 			}
 		}
 
-		// A saved level of 0 is indistinguishable from no save, so choosing the lowest level
+		// A missing key reads as -1, so only a level never saved
 		// resets to level 3 on next start.
-		if(PlayerPrefs.GetInt("quality") != 0)
+		if(PlayerPrefs.GetInt("quality", -1) != -1)
 		{
 			QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("quality"));
 			ApplyFeedback();
@@ -125,5 +126,6 @@ public class Settings : MonoBehaviour {
 	public void UpdateKeyboardStyle(KeyboardStyle s)
 	{
 		style = s;
+		PlayerPrefs.SetInt("style",(int)style);
 	}
 }

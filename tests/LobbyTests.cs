@@ -68,6 +68,10 @@ public class LobbyTests : World
 		Assert.Equal(("DM", "Desert", 10, 4), ((string)properties["GameMode"], (string)properties["map"], (int)properties["time"], PhotonNetwork.room.maxPlayers));
 		Assert.Equal("Desert", Application.loadedLevelName);
 		Assert.Equal(new[] { "Rifle" }, ConnectMenu.instance.Loadout.Select(w => w.Name));
+		Cmd("click IngameDisconnectButton");
+		Wait(1.1f);
+		Cmd("click ShowCreateButton");
+		Assert.Equal(("10", "4"), (Text("RoundTime"), Text("MaxPlayers")));
 	}
 
 	[Fact]
@@ -109,7 +113,15 @@ public class LobbyTests : World
 		PhotonNetwork.LeaveRoom();
 		Wait(0.1f);
 		Cmd("click ShowFindButton");
-		Assert.Matches(@"^Guest\d+  1/8  TDM  Harbor$", Text("MatchList"));
+		Assert.Matches(@"^Guest\d+ #1  1/8  TDM  Harbor$", Text("MatchList"));
+		Cmd("click ShowCreateButton", "click Map1", "click CreateRoomButton");
+		Wait(0.1f);
+		Assert.Equal("Desert", Application.loadedLevelName);
+		PhotonNetwork.AddPeer("Peer");
+		Cmd("click IngameDisconnectButton");
+		Wait(1.1f);
+		Cmd("click ShowFindButton");
+		Assert.Matches(@"^Guest\d+ #1  1/8  TDM  Harbor\nGuest\d+ #2  1/8  TDM  Desert$", Text("MatchList"));
 	}
 
 	[Fact]
@@ -126,7 +138,13 @@ public class LobbyTests : World
 		Assert.Equal(KeyboardStyle.zqsd, Settings.instance.style);
 		Host.Start();
 		Wait(0.1f);
-		Assert.Equal((7.5f, 7.5f, "Fantastic"), (Settings.instance.Sensitivity, LobbyInterface.instance.Sensitivity.value, LobbyInterface.instance.QualityLevel.text));
+		Assert.Equal((7.5f, 7.5f, "Fantastic", KeyboardStyle.zqsd), (Settings.instance.Sensitivity, LobbyInterface.instance.Sensitivity.value, LobbyInterface.instance.QualityLevel.text, Settings.instance.style));
+		Connect();
+		Cmd("click OpenMenuSettingsButton");
+		for (int i = 0; i < 5; i++) Cmd("click PrevQual");
+		Host.Start();
+		Wait(0.1f);
+		Assert.Equal("Fastest", LobbyInterface.instance.QualityLevel.text);
 	}
 
 	[Fact]

@@ -116,6 +116,7 @@ public class MatchTests : World
 		Assert.Null(PhotonNetwork.room);
 		Assert.Null(Find("RoomManager"));
 		Assert.NotNull(Find("LobbyInterface"));
+		Assert.Null(Find("Username"));
 	}
 
 	[Theory]
@@ -190,6 +191,7 @@ public class MatchTests : World
 		Wait(0.1f);
 		Assert.Equal(1, Mine("Deaths"));
 		Assert.Equal(2, Mine("Kills"));
+		Assert.Equal((2, 1), (Authentication.instance.MyAccount.kills, Authentication.instance.MyAccount.deaths));
 		Assert.True(me == null);
 		Assert.True(Find("Scores").activeSelf);
 		Assert.False(GameResources.instance.CursorLocked);
