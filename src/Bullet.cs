@@ -23,7 +23,7 @@ public class Bullet : MonoBehaviour
 			if (doDamage)
 			{
 				PlayerNetworkController player = hit.collider.GetComponentInParent<PlayerNetworkController>();
-				if (player != null && (string)PhotonNetwork.player.customProperties["TeamName"] != (string)player.photonView.owner.customProperties["TeamName"])
+				if (player != null && ((string)PhotonNetwork.room.customProperties["GameMode"] == "DM" || (string)PhotonNetwork.player.customProperties["TeamName"] != (string)player.photonView.owner.customProperties["TeamName"]))
 				{
 					player.GetComponent<PlayerDamage>().TotalDamage(damage, PhotonNetwork.player);
 				}

@@ -17,7 +17,7 @@ public class GameResources : MonoBehaviour {
     public bool CursorLocked;
     public List<GameRank> Ranks = new List<GameRank>();
     public float OutOfPerimeterSeconds = 10f;
-    private float KillingSpreeTimer;
+    private float KillingSpreeTimer = Mathf.Infinity;
     private int killingSpreeMultiplier;
 
     public AudioClip levelUpClip;

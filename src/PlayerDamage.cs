@@ -34,6 +34,8 @@ public class PlayerDamage : Photon.MonoBehaviour
 			Hashtable hash = new Hashtable();
 			hash.Add("Deaths", (int)PhotonNetwork.player.customProperties["Deaths"] + 1);
 			PhotonNetwork.player.SetCustomProperties(hash);
+			if (VehicleDetector.instance.CurrentVehicle)
+				VehicleDetector.instance.CurrentVehicle.SendMessage("ExitVehicle");
 			PhotonNetwork.Destroy(gameObject);
 			IngameInterface.instance.FeedScoreboard();
 			IngameInterface.instance.SetScreen(1);

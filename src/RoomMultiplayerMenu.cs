@@ -142,6 +142,8 @@ public class RoomMultiplayerMenu : MonoBehaviour
 
 		if (Player)
 		{
+			if (VehicleDetector.instance.CurrentVehicle)
+				VehicleDetector.instance.CurrentVehicle.SendMessage("ExitVehicle");
 			PhotonNetwork.Destroy(Player);
 			Player = null;
 		}

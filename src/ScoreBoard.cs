@@ -11,6 +11,8 @@ public class ScoreBoard : MonoBehaviour
 
 	public void AddPlayerSlot(string teamName, int level, string name, string kills, string deaths, string ping)
 	{
+		if (teamName == "")
+			return;
 		Transform content = teamName == RoomMultiplayerMenu.instance.team_1.teamName ? TeamAContent : TeamBContent;
 		AddSlot(PlayerSlot, content, level, name, kills, deaths, ping);
 	}

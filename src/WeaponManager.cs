@@ -134,7 +134,7 @@ public class WeaponManager : MonoBehaviour {
         }
 
         // With one weapon or none, switching input is ignored.
-        if (ConnectMenu.instance.Loadout.Count <= 1)
+        if (allWeapons.Count <= 1)
         { return; }
 
         for (int i = 0; i < allWeapons.Count; i++)

@@ -57,10 +57,17 @@ public class MatchTests : World
 		Match();
 		Cmd("click JoinTeamButton0");
 		GameObject old = Room.Player;
-		Cmd("key Tab", "click IngameChangeTeamButton");
+		Transform jeep = Find("Jeep(Clone)").transform;
+		old.GetComponent<PlayerNetworkController>().TeleportPosition(jeep.position + new Vector3(-4, 1, 0));
+		Cmd("wait 1", "key E", "key Tab", "click IngameChangeTeamButton");
 		Assert.True(old == null);
 		Assert.Equal("Blue", Mine("TeamName"));
 		Assert.Equal(20, Room.Player.transform.position.x, 1);
+		Vector3 parked = jeep.position;
+		Cmd("hold S 1");
+		Assert.Equal("30", Text("AmmoDisplay"));
+		Assert.Equal(parked, jeep.position);
+		Assert.Null(jeep.GetComponent<VehicleBehaviour>().PlayerInside);
 	}
 
 	[Fact]
@@ -69,8 +76,10 @@ public class MatchTests : World
 		Match();
 		Peer("Bob", "Red", 3);
 		Peer("Ann", "Blue", 1);
-		Cmd("click JoinTeamButton1", "key Tab");
+		Cmd("key Tab", "key Tab");
 		ScoreBoard board = IngameInterface.instance.ScoreBoard;
+		Assert.Equal(new[] { "Ann 1" }, Rows(board.TeamBContent));
+		Cmd("click JoinTeamButton1", "key Tab");
 		Assert.Equal(new[] { "Bob 3" }, Rows(board.TeamAContent));
 		Assert.Equal(2, Rows(board.TeamBContent).Length);
 		Assert.Contains("Ann 1", Rows(board.TeamBContent));
@@ -170,7 +179,6 @@ public class MatchTests : World
 		Cmd("click JoinTeamButton0");
 		Peer("Bob", "Blue");
 		Peer("Ann", "Blue");
-		Wait(15);
 		Avatar("Bob").TotalDamage(60, PhotonNetwork.player);
 		Assert.Equal(0, Mine("Kills"));
 		Avatar("Bob").TotalDamage(60, PhotonNetwork.player);
@@ -180,6 +188,7 @@ public class MatchTests : World
 		Assert.Equal(1, Mine("level"));
 		Assert.True(Printed("Rank Up!"));
 		Assert.True(Printed("(sound) LevelUp"));
+		Assert.False(Printed("Double Kill!"));
 		Avatar("Ann").TotalDamage(100, PhotonNetwork.player);
 		Wait(0.1f);
 		Assert.True(Printed("Double Kill!"));

@@ -175,6 +175,12 @@ public class PlayerTests : World
 		Assert.True(Selected.gameObject.activeSelf);
 		Assert.Equal("5", Text("AmmoDisplay"));
 		Assert.Null(Find("Sniper"));
+		Cmd("key 1", "wait 1");
+		Assert.Equal("30", Text("AmmoDisplay"));
+		Cmd("key 2", "wait 1");
+		Assert.Equal("5", Text("AmmoDisplay"));
+		Cmd("key N", "wait 1");
+		Assert.Equal("30", Text("AmmoDisplay"));
 	}
 
 	[Fact]

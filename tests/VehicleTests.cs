@@ -8,13 +8,13 @@ public class VehicleTests : World
 	GameObject Heli => VehicleHandler.instance.Vehicles.Select(v => v.gameObject).FirstOrDefault(v => v.GetComponent<HelicopterBehaviour>()?.teamName == "Red");
 	HelicopterBehaviour Behaviour => Heli.GetComponent<HelicopterBehaviour>();
 
-	void Join()
+	void Join(string mode = "TDM")
 	{
 		Cmd("click PlayAsGuestButton", "click JoinRegionUSButton");
 		Wait(1);
-		Cmd("click ShowCreateButton", "click CreateRoomButton");
+		Cmd("click ShowCreateButton", "click " + mode, "click CreateRoomButton");
 		Wait(1);
-		Cmd("click JoinTeamButton0");
+		Cmd(mode == "TDM" ? "click JoinTeamButton0" : "click JoinTeamDMButton0");
 		Wait(1);
 	}
 
@@ -102,6 +102,16 @@ public class VehicleTests : World
 	}
 
 	[Fact]
+	public void GunHurtsAnyoneElseInDm()
+	{
+		Join("DM");
+		PlayerDamage other = Peer("Bob", "Red", new Vector3(-15, 1, 15));
+		Board("RedHelicopterPad");
+		Cmd("axis Mouse Y -4.67", "mouse 0 0.55");
+		Assert.True(other.health < 100);
+	}
+
+	[Fact]
 	public void RocketExplodesNearAnEnemyAndRammingHurtsOnlyEnemies()
 	{
 		Join();
@@ -137,13 +147,17 @@ public class VehicleTests : World
 		Assert.NotNull(Heli);
 	}
 
-	[Fact]
-	public void UnattendedHelicopterIsDestroyedAfterTenSeconds()
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void UnattendedHelicopterIsDestroyedAfterTenSeconds(bool driverDies)
 	{
 		Join();
 		Board("RedHelicopterPad");
 		Wait(0.6f);
-		Cmd("key E");
+		if (driverDies) Me.GetComponent<PlayerDamage>().TotalDamage(100);
+		else Cmd("key E");
+		Assert.Equal(AmmoDisplayMode.Player, AmmoDisplay.instance.mode);
 		Wait(9.8f);
 		Assert.NotNull(Heli);
 		Wait(0.3f);
