@@ -36,6 +36,8 @@ public class PlayerDamage : Photon.MonoBehaviour
 			hash.Add("Deaths", (int)PhotonNetwork.player.customProperties["Deaths"] + 1);
 			Authentication.instance.MyAccount.deaths += 1;
 			PhotonNetwork.player.SetCustomProperties(hash);
+			if (VehicleDetector.instance.CurrentVehicle)
+				VehicleDetector.instance.CurrentVehicle.SendMessage("ExitVehicle");
 			PhotonNetwork.Destroy(gameObject);
 			IngameInterface.instance.FeedScoreboard();
 			IngameInterface.instance.SetScreen(1);
