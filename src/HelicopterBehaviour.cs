@@ -118,8 +118,8 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
 
             // Keeps only the camera's yaw and roll, so the reference stays level regardless of
             // camera pitch.
-            CameraReference.rotation = Quaternion.Euler(new Vector3(0, Camera.main.transform.eulerAngles.y,
-                Camera.main.transform.eulerAngles.z));
+            CameraReference.rotation = Quaternion.Euler(new Vector3(0, VehicleDetector.instance.transform.eulerAngles.y,
+                VehicleDetector.instance.transform.eulerAngles.z));
 
             for (int i = 0; i < Weapons.Count; i++)
             {
@@ -359,6 +359,7 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
     public void EnterVehicle()
     {
         PlayerEnteredAtLeastOneTime = true;
+        timeWithoutPlayerInside = 0;
         VehicleDetector.instance.CurrentVehicle = transform;
         VehicleDetector.instance.mode = CameraMode.HelicopterChase;
 

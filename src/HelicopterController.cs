@@ -21,7 +21,7 @@ public class HelicopterController : MonoBehaviour
 
 	void Update()
 	{
-		if (behaviour.IsBeingDriven && behaviour.photonView.isMine)
+		if (behaviour.IsBeingDriven && behaviour.photonView.isMine && IngameInterface.instance.curScreen == -1)
 		{
 			if (CFInput.GetKey(KeyCode.Space))
 			{
@@ -41,7 +41,7 @@ public class HelicopterController : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if (behaviour.IsBeingDriven && behaviour.photonView.isMine)
+		if (behaviour.IsBeingDriven && behaviour.photonView.isMine && IngameInterface.instance.curScreen == -1)
 		{
 			Transform reference = behaviour.CameraReference;
 			r.AddForce(Vector3.up * EngineForce, ForceMode.Acceleration);

@@ -114,7 +114,7 @@ public class VehicleDetector : MonoBehaviour
 			yaw += CFInput.GetAxis("Mouse X") * Settings.instance.Sensitivity;
 			pitch = Mathf.Clamp(pitch - CFInput.GetAxis("Mouse Y") * Settings.instance.Sensitivity, -60, 60);
 		}
-		transform.rotation = Quaternion.Euler(pitch, yaw, 0);
+		transform.rotation = Quaternion.Euler(pitch, mode == CameraMode.VehicleChase ? CurrentVehicle.eulerAngles.y : yaw, 0);
 
 		float forward = UseAltOffsets ? AltVehicleForwardOffset : VehicleForwardOffset;
 		float horizontal = UseAltOffsets ? AltVehicleHorizontalOffset : VehicleHorizontalOffset;

@@ -56,6 +56,12 @@ public class VehicleTests : World
 		Assert.InRange(controller.EngineForce, 19, 20);
 		Assert.True(Heli.transform.position.y > 2);
 		Assert.True(controller.MainRotorController.RotarSpeed > 0);
+		float heading = Heli.transform.eulerAngles.y;
+		Cmd("key Tab", "hold LeftControl 1", "hold D 1", "wait 1");
+		Assert.InRange(controller.EngineForce, 19, 20);
+		Assert.Equal(heading, Heli.transform.eulerAngles.y, 1);
+		Assert.Equal(heading, Behaviour.CameraReference.eulerAngles.y, 1);
+		Cmd("key Tab");
 		Vector3 chase = Camera.main.transform.position;
 		Cmd("key C");
 		Assert.NotEqual(chase, Camera.main.transform.position);
@@ -144,6 +150,10 @@ public class VehicleTests : World
 		Board("RedHelicopterPad");
 		Wait(0.6f);
 		Cmd("key E");
+		Wait(6);
+		Board("RedHelicopterPad");
+		Wait(0.6f);
+		Cmd("key E");
 		Wait(9.8f);
 		Assert.NotNull(Heli);
 		Wait(0.3f);
@@ -163,6 +173,7 @@ public class VehicleTests : World
 		Assert.InRange(jeep.position.z, -22, -20);
 		Cmd("hold D 0.5");
 		Assert.Equal(225, jeep.eulerAngles.y, 0);
+		Assert.Equal(225, Camera.main.transform.eulerAngles.y, 0);
 		Cmd("key E");
 		Assert.Equal(CameraMode.FPS, VehicleDetector.instance.mode);
 		Assert.NotNull(Find("Rifle(Clone)"));
