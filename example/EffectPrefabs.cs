@@ -18,7 +18,10 @@ public static class EffectPrefabs
 		fire.AddComponent<ParticleSystem>();
 		fire.AddComponent<CFX_AutoDestructShuriken>();
 		fire.AddComponent<WFX_Demo_RandomDir>();
-		Prefabs.Part("Scorch", explosion.transform).AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
+		fire.AddComponent<CFX2_AutoRotate>();
+		GameObject scorch = Prefabs.Part("Scorch", explosion.transform);
+		scorch.AddComponent<WFX_Demo_DeleteAfterDelay>().delay = 2;
+		scorch.AddComponent<CFX_Demo_RandomDir>();
 		Engine.Prefab(explosion);
 	}
 
@@ -33,7 +36,7 @@ public static class EffectPrefabs
 
 		IngameInterface ui = MapScene.Hud.GetComponent<IngameInterface>();
 		ui.ReloadingSprite.gameObject.AddComponent<ReloadingSpriteBehaviour>();
-		// Under the menu: the main camera only while the scoreboard or menu shows, never over the player's.
+		// Under the menu: a main camera only while the scoreboard or menu shows (the wall is clicked before joining).
 		GameObject camera = Prefabs.Part("DemoCamera", ui.Menu.transform);
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0, 2.5f, 15);

@@ -58,6 +58,7 @@ public static class PlayerPrefabs
 		trigger.size = new Vector3(2, 2, 2);
 		trigger.isTrigger = true;
 		item.AddComponent<WeaponItem>();
+		item.AddComponent<ZALVITIA.Rotator>();
 	}
 
 	public static void BuildHud(Transform hud)

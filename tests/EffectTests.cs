@@ -15,13 +15,20 @@ public class EffectTests : World
 		Assert.Equal(29.5f, fx.transform.position.z, 3);
 		Assert.Equal(2.5f, fx.transform.position.y, 3);
 		Assert.Equal(-1, fx.transform.forward.z, 3);
-		Wait(1.7f);
+		Transform sniper = Find("Sniper").transform, fire = fx.transform.Find("Fire");
+		float[] before = { sniper.eulerAngles.y, fire.localEulerAngles.y };
+		float scorch = fx.transform.Find("Scorch").localEulerAngles.y;
+		Wait(0.5f);
+		Assert.Equal(27.5f, Mathf.Repeat(sniper.eulerAngles.y - before[0], 360), 1);
+		Assert.Equal(20, Mathf.Repeat(fire.localEulerAngles.y - before[1], 360), 1);
+		Wait(1.2f);
 		Assert.True(fx.transform.Find("Fire") == null);
 		Assert.NotNull(fx.transform.Find("Scorch"));
 		Wait(0.8f);
 		Assert.True(fx == null);
 
 		fx = Find("DemoWall").GetComponent<WFX_Demo>().spawnParticle();
+		Assert.NotEqual(scorch, fx.transform.Find("Scorch").localEulerAngles.y);
 		fx.GetComponentInChildren<CFX_AutoDestructShuriken>().OnlyDeactivate = true;
 		Wait(2.5f);
 		Assert.False(fx.transform.Find("Fire").gameObject.activeSelf);
