@@ -41,7 +41,7 @@ public class HelicopterController : MonoBehaviour
 
 	void FixedUpdate()
 	{
-		if (behaviour.IsBeingDriven && behaviour.photonView.isMine && IngameInterface.instance.curScreen == -1)
+		if (behaviour.IsBeingDriven && behaviour.photonView.isMine)
 		{
 			Transform reference = behaviour.CameraReference;
 			r.AddForce(Vector3.up * EngineForce, ForceMode.Acceleration);
@@ -51,7 +51,7 @@ public class HelicopterController : MonoBehaviour
 			if (CFInput.GetKey(KeyCode.S)) push -= reference.forward;
 			if (CFInput.GetKey(KeyCode.D)) push += reference.right;
 			if (CFInput.GetKey(KeyCode.A)) push -= reference.right;
-			r.AddForce(push * MovementForce, ForceMode.Acceleration);
+			if (IngameInterface.instance.curScreen == -1) r.AddForce(push * MovementForce, ForceMode.Acceleration);
 
 			transform.rotation = Quaternion.Euler(0, reference.eulerAngles.y, 0);
 		}

@@ -57,8 +57,12 @@ public class VehicleTests : World
 		Assert.True(Heli.transform.position.y > 2);
 		Assert.True(controller.MainRotorController.RotarSpeed > 0);
 		float heading = Heli.transform.eulerAngles.y;
+		Vector3 flying = Heli.transform.position;
 		Cmd("key Tab", "hold LeftControl 1", "hold D 1", "wait 1");
 		Assert.InRange(controller.EngineForce, 19, 20);
+		Assert.True(Heli.transform.position.y > flying.y);
+		Assert.Equal(flying.x, Heli.transform.position.x, 1);
+		Assert.Equal(flying.z, Heli.transform.position.z, 1);
 		Assert.Equal(heading, Heli.transform.eulerAngles.y, 1);
 		Assert.Equal(heading, Behaviour.CameraReference.eulerAngles.y, 1);
 		Cmd("key Tab");
