@@ -15,7 +15,7 @@ public static class AccountUtility
         account.token = fields[1];
         account.username = fields[2];
         account.level = Int32.Parse(fields[3]);
-        account.experience = float.Parse(fields[4]);
+        account.experience = float.Parse(fields[4], System.Globalization.CultureInfo.InvariantCulture);
         account.kills = Int32.Parse(fields[5]);
         account.deaths = Int32.Parse(fields[6]);
         PhotonNetwork.player.name = account.username;

@@ -164,7 +164,7 @@ public class Authentication : MonoBehaviour {
             LoginInterface.instance.Feedback.text = "Gathering User Data";
             AccountUtility.ParseAccountData(MyAccount, result);
             PlayerPrefs.SetString("username", MyAccount.username);
-            PlayerPrefs.SetString("password", password);
+            PlayerPrefs.SetString("password", Encryption.Encrypt(password));
             yield return new WaitForSeconds(0.2f);
             UIHandler.instance.LoginInterface.SetActive(false);
             UIHandler.instance.UserInfoAndRegionSelect.SetActive(true);
@@ -185,7 +185,7 @@ public class Authentication : MonoBehaviour {
         WWWForm form = new WWWForm();
         form.AddField("token", MyAccount.token);
         form.AddField("level", MyAccount.level);
-        form.AddField("exp", MyAccount.experience.ToString());
+        form.AddField("exp", MyAccount.experience.ToString(System.Globalization.CultureInfo.InvariantCulture));
         form.AddField("kills", MyAccount.kills);
         form.AddField("deaths", MyAccount.deaths);
 

@@ -272,16 +272,17 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
     }
 
     /// <summary>
-    /// Resets the ammo of whatever CurWeapon is after the wait, which may be a different weapon if
-    /// the player switched meanwhile.
+    /// Resets the ammo of the weapon that started the cooldown, even if the player switched
+    /// meanwhile.
     /// </summary>
     IEnumerator ReloadTransition(float time)
     {
+        VehicleWeaponSet weapon = CurWeapon;
         Audio.instance.PlaySound(ReloadClip, 1f, transform.position);
 
         IngameInterface.instance.ReloadingSprite.enabled = true;
         yield return new WaitForSeconds(time);
-        CurWeapon.CurAmmoSpent = 0;
+        weapon.CurAmmoSpent = 0;
         IngameInterface.instance.ReloadingSprite.enabled = false;
     }
 

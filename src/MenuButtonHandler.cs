@@ -21,8 +21,8 @@ public class MenuButtonHandler : MonoBehaviour
 
   public void SetButton(MenuButton origin)
   {
+    ActiveButtons.RemoveAll(b => b.button == null);
     MenuButtonProperty exists = ActiveButtons.Find(b => b.kind == origin.kind);
-    // An entry whose button was destroyed stays in the list; its stale property is not removed.
     if(exists != null && exists.button != null)
     {
       exists.button.SetButtonUnSelected();

@@ -13,7 +13,7 @@ public class Projectile : MonoBehaviour {
 
 
     private ContactPoint contact;
-    private Quaternion rotation;
+    private Quaternion rotation = Quaternion.identity;
     [HideInInspector]
     public bool isRemote;
     public bool ApplyProjectileForceOnStart;

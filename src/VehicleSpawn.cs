@@ -20,6 +20,7 @@ public class VehicleSpawn : MonoBehaviour
 	public void Spawn(int team)
 	{
 		LastSavedTeam = team;
+		Destroyed = false;
 		GameObject veh = PhotonNetwork.InstantiateSceneObject(VehicleToSpawn.name, transform.position, transform.rotation, 0, null);
 		var veh_comp = veh.GetComponent<VehicleBehaviour>();
 		var heli_comp = veh.GetComponent<HelicopterBehaviour>();
@@ -67,7 +68,7 @@ public class VehicleSpawn : MonoBehaviour
 		// period (10 seconds by default).
 		if (timer >= TimeToRespawnAfterDestroy)
 		{
-			if (spawn) Spawn(LastSavedTeam);
+			if (spawn && Destroyed) Spawn(LastSavedTeam);
 
 			timer = 0;
 		}

@@ -133,8 +133,8 @@ public class WeaponManager : MonoBehaviour {
         {
         }
 
-        // With one weapon or none, switching input is ignored.
-        if (allWeapons.Count <= 1)
+        // With one weapon or none, or inside a vehicle, switching input is ignored.
+        if (allWeapons.Count <= 1 || VehicleDetector.instance.CurrentVehicle != null)
         { return; }
 
         for (int i = 0; i < allWeapons.Count; i++)
@@ -153,7 +153,6 @@ public class WeaponManager : MonoBehaviour {
                         }
                     }
 
-                    // index moves even inside a vehicle, where no swap is started.
                     index = i;
 
                 }
@@ -163,7 +162,7 @@ public class WeaponManager : MonoBehaviour {
         try
         {
 
-            if (CFInput.GetAxis("Mouse ScrollWheel") > 0 || CFInput.GetKey(KeyCode.M))
+            if (canSwitch && (CFInput.GetAxis("Mouse ScrollWheel") > 0 || CFInput.GetKey(KeyCode.M)))
             {
 
                 // Indexing past either end throws, and the catch below swallows it, so the wheel
@@ -190,7 +189,7 @@ public class WeaponManager : MonoBehaviour {
 
             }
 
-            if (CFInput.GetAxis("Mouse ScrollWheel") < 0 || CFInput.GetKey(KeyCode.N))
+            if (canSwitch && (CFInput.GetAxis("Mouse ScrollWheel") < 0 || CFInput.GetKey(KeyCode.N)))
             {
 
                 int a = index - 1;

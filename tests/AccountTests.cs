@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -78,7 +79,7 @@ public class AccountTests : World
 		Assert.Null(Find("LoginInterface"));
 		Assert.Equal(("Welcome, bob!", "Level: 3", "Experience: 0"), (Text("PlayerName"), Text("PlayerLevel"), Text("PlayerExperience")));
 		Assert.NotNull(Find("JoinRegionUSButton"));
-		Assert.Equal("pw", PlayerPrefs.GetString("password"));
+		Assert.Equal(Encryption.Encrypt("pw"), PlayerPrefs.GetString("password"));
 		Host.Start();
 		Wait(0.1f);
 		Assert.Equal("bob", Find("Username").GetComponent<InputField>().text);
@@ -101,6 +102,7 @@ public class AccountTests : World
 		Login("cat", "pw");
 		Authentication.instance.MyAccount.kills = 4;
 		Authentication.instance.MyAccount.experience = 1.25f;
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		Cmd("key Space");
 		Assert.EndsWith(";cat;1;1.25;4;1", LoginRow("cat"));
 		GameResources.instance.GetExp(1);
@@ -117,6 +119,7 @@ public class AccountTests : World
 	public void ParsesLoginAndRankingRows()
 	{
 		Account a = new Account();
+		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		AccountUtility.ParseAccountData(a, "success;t0k;amy;7;2.5;10;3");
 		Assert.Equal(("t0k", "amy", 7, 2.5f, 10, 3), (a.token, a.username, a.level, a.experience, a.kills, a.deaths));
 		Assert.Equal("amy", PhotonNetwork.player.name);

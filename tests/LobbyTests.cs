@@ -54,6 +54,9 @@ public class LobbyTests : World
 		Assert.Equal(ButtonAction.Credits, MenuButtonHandler.instance.ActiveButtons.Single(b => b.kind == "screen").button.action);
 		Assert.Equal(0, Find("CreditsButton").GetComponent<Image>().color.r, 2);
 		Assert.Equal(1, Find("HowToPlayButton").GetComponent<Image>().color.r, 2);
+		UnityEngine.Object.Destroy(Find("CreditsButton"));
+		Cmd("wait 0", "click HowToPlayButton");
+		Assert.Equal(ButtonAction.HowToPlay, MenuButtonHandler.instance.ActiveButtons.Single(b => b.kind == "screen").button.action);
 	}
 
 	[Fact]

@@ -181,6 +181,11 @@ public class PlayerTests : World
 		Assert.Equal("5", Text("AmmoDisplay"));
 		Cmd("key N", "wait 1");
 		Assert.Equal("30", Text("AmmoDisplay"));
+		Cmd("key M", "key N", "wait 1");
+		Assert.Equal("5", Text("AmmoDisplay"));
+		Me.GetComponent<PlayerNetworkController>().TeleportPosition(Find("RedHelicopterPad").transform.position + new Vector3(-4, 1, 0));
+		Cmd("key E", "wait 0.6", "key 1", "key E", "wait 1");
+		Assert.True(Selected.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -40,6 +40,9 @@ public class VehicleTests : World
 		Assert.Equal("Red", Find("Jeep(Clone)").GetComponent<VehicleBehaviour>().teamName);
 		Wait(10.5f);
 		Assert.Equal(3, VehicleHandler.instance.Vehicles.Count);
+		Find("Jeep(Clone)").transform.position = new Vector3(-15, 0, -15);
+		Wait(10.5f);
+		Assert.Equal(3, VehicleHandler.instance.Vehicles.Count);
 	}
 
 	[Fact]
