@@ -206,11 +206,11 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
 
                         for (int i = 0; i < CurWeapon.ShootPos.Length; i++)
                         {
-                            GameObject leg = Instantiate(CurWeapon.Projectile, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position)) as GameObject;
+                            GameObject projectile = Instantiate(CurWeapon.Projectile, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position));
 
                             Audio.instance.PlaySound(CurWeapon.clip, .5f, CurWeapon.ShootPos[i].position);
-                            if (leg.GetComponent<Bullet>() != null)
-                                leg.GetComponent<Bullet>().doDamage = true;
+                            if (projectile.GetComponent<Bullet>() != null)
+                                projectile.GetComponent<Bullet>().doDamage = true;
 
                             // One unit of ammo per muzzle: a two-barrel weapon spends 2 per shot.
                             CurWeapon.CurAmmoSpent += 1;
@@ -225,7 +225,7 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
 
                         for (int i = 0; i < CurWeapon.ShootPos.Length; i++)
                         {
-                            GameObject leg = PhotonNetwork.Instantiate(CurWeapon.Projectile.name, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position), 0) as GameObject;
+                            PhotonNetwork.Instantiate(CurWeapon.Projectile.name, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position), 0);
                             CurWeapon.CurAmmoSpent += 1;
                         }
                     }
@@ -345,7 +345,7 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
 
                     for (int i = 0; i < CurWeapon.ShootPos.Length; i++)
                     {
-                        GameObject leg = Instantiate(CurWeapon.Projectile, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position)) as GameObject;
+                        Instantiate(CurWeapon.Projectile, CurWeapon.ShootPos[i].position, Quaternion.LookRotation(lastMousePos - CurWeapon.ShootPos[i].position));
 
                         Audio.instance.PlaySound(CurWeapon.clip, .5f, CurWeapon.ShootPos[i].position);
                     }
@@ -568,7 +568,7 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
                 // Only enemy players take ramming damage, scaled by speed: at 4 m/s that is 100.
                 if ((string)PhotonNetwork.player.customProperties["TeamName"] != (string)c.gameObject.GetComponentInParent<PlayerNetworkController>().photonView.owner.customProperties["TeamName"])
                 {
-                    c.gameObject.GetComponentInParent<PlayerDamage>().TotalDamage((float)(25 * r.velocity.magnitude), PhotonNetwork.player);
+                    c.gameObject.GetComponentInParent<PlayerDamage>().TotalDamage(25 * r.velocity.magnitude, PhotonNetwork.player);
                 }
             }
         }

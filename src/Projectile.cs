@@ -65,7 +65,7 @@ public class Projectile : MonoBehaviour {
     }
 
     void  Kill () {
-        GameObject explosion = Instantiate(this.explosion, transform.position, rotation) as GameObject;
+        GameObject explosion = Instantiate(this.explosion, transform.position, rotation);
       
         explosion.GetComponent<ExplosionDamage>().isRemote = isRemote;
 

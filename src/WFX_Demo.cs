@@ -7,7 +7,6 @@ public class WFX_Demo : MonoBehaviour
 
 	public GameObject spawnParticle()
 	{
-		GameObject particles = (GameObject)Instantiate(ParticleExamples[exampleIndex]);
-		return particles;
+		return Instantiate(ParticleExamples[exampleIndex]);
 	}
 }

@@ -50,7 +50,7 @@ public class WeaponManager : MonoBehaviour {
         foreach (Weapon weapon in ConnectMenu.instance.Loadout)
         {
 
-            GameObject wpn = (GameObject)GameObject.Instantiate(weapon.Prefab, transform.position + weapon.OffsetFromCamera, Quaternion.identity);
+            GameObject wpn = GameObject.Instantiate(weapon.Prefab, transform.position + weapon.OffsetFromCamera, Quaternion.identity);
 
             wpn.transform.SetParent(transform);
 

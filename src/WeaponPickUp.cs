@@ -20,7 +20,7 @@ public class WeaponPickUp : MonoBehaviour {
 		Weapon weapon = GameResources.instance.GameWeapons.Find(w => w.Name == WeaponToPick.name);
 		WeaponManager manager = GetComponentInChildren<WeaponManager>();
 
-		GameObject wpn = (GameObject)Instantiate(weapon.Prefab, manager.transform.position + weapon.OffsetFromCamera, Quaternion.identity);
+		GameObject wpn = Instantiate(weapon.Prefab, manager.transform.position + weapon.OffsetFromCamera, Quaternion.identity);
 		wpn.transform.SetParent(manager.transform);
 		wpn.SetActive(false);
 		manager.allWeapons.Add(wpn.GetComponent<WeaponScript>());
