@@ -106,7 +106,7 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
             r.constraints = RigidbodyConstraints.None;
 
             EnterTimer += Time.deltaTime;
-            // curScreen -1 appears to mean no menu is open; input is ignored otherwise.
+            // curScreen -1 means no menu is open; input is ignored otherwise.
             if (IngameInterface.instance.curScreen == -1)
             {
                 GameResources.instance.CursorLocked = true;
@@ -141,34 +141,34 @@ public class HelicopterBehaviour : Photon.MonoBehaviour
                 // GetKey, not GetKeyDown, so holding M or N steps one weapon per frame.
                 if (CFInput.GetAxis("Mouse ScrollWheel") > 0 || CFInput.GetKey(KeyCode.M))
                 {
-                    int nextInt = CurrentWeapon + 1;
+                    int nextIndex = CurrentWeapon + 1;
 
-                    if (Weapons[nextInt] != null)
+                    if (Weapons[nextIndex] != null)
                     {
-                        if(Weapons[nextInt]!=null)
-                            CurWeapon = Weapons[nextInt];
-                        CurrentWeapon = nextInt;
+                        if(Weapons[nextIndex]!=null)
+                            CurWeapon = Weapons[nextIndex];
+                        CurrentWeapon = nextIndex;
                     }
                     else
                     {
-                        nextInt = CurrentWeapon;
+                        nextIndex = CurrentWeapon;
                     }
                 }
                 if (CFInput.GetAxis("Mouse ScrollWheel") < 0 || CFInput.GetKey(KeyCode.N))
                 {
-                    int nextInt = CurrentWeapon - 1;
+                    int nextIndex = CurrentWeapon - 1;
 
-                    if (Weapons[nextInt] != null)
+                    if (Weapons[nextIndex] != null)
                     {
                         
-                        if(Weapons[nextInt] != null)
-                            CurWeapon = Weapons[nextInt];
-                        CurrentWeapon = nextInt;
+                        if(Weapons[nextIndex] != null)
+                            CurWeapon = Weapons[nextIndex];
+                        CurrentWeapon = nextIndex;
                         
                     }
                     else
                     {
-                        nextInt = CurrentWeapon;
+                        nextIndex = CurrentWeapon;
                     }
                     
                 }

@@ -167,24 +167,24 @@ public class WeaponManager : MonoBehaviour {
 
                 // Indexing past either end throws, and the catch below swallows it, so the wheel
                 // stops at the first and last weapon.
-                int a = index + 1;
+                int nextIndex = index + 1;
 
-                if (allWeapons[a] != null)
+                if (allWeapons[nextIndex] != null)
                 {
-                    if (allWeapons[a] != null)
+                    if (allWeapons[nextIndex] != null)
                     {
                         if (VehicleDetector.instance.CurrentVehicle == null)
                         {
-                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[a].gameObject));
+                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
                         }
                     }
 
-                    index = a;
+                    index = nextIndex;
 
                 }
                 else
                 {
-                    a = index;
+                    nextIndex = index;
                 }
 
             }
@@ -192,24 +192,24 @@ public class WeaponManager : MonoBehaviour {
             if (canSwitch && (CFInput.GetAxis("Mouse ScrollWheel") < 0 || CFInput.GetKey(KeyCode.N)))
             {
 
-                int a = index - 1;
+                int nextIndex = index - 1;
 
-                if (allWeapons[a] != null)
+                if (allWeapons[nextIndex] != null)
                 {
-                    if (allWeapons[a] != null)
+                    if (allWeapons[nextIndex] != null)
                     {
                         if (VehicleDetector.instance.CurrentVehicle == null)
                         {
-                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[a].gameObject));
+                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
                         }
                     }
 
-                    index = a;
+                    index = nextIndex;
 
                 }
                 else
                 {
-                    a = index;
+                    nextIndex = index;
                 }
             }
         }

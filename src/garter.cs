@@ -93,40 +93,38 @@ public class garter : MonoBehaviour
 	/// </summary>
 	public void callAd(int num = 0)
 	{
-		CursorLockMode lockState = Cursor.lockState;
-		string lockStateString = lockState.ToString();
-		bool mouseVisible = Cursor.visible;
+		string lockStateString = Cursor.lockState.ToString();
 
-		int numm = num + 1;
-		int mouseL = 0;
-		int timeF = 0;
+		int typeDigit = num + 1;
+		int lockedDigit = 0;
+		int visibleDigit = 0;
 		if(lockStateString == "None")
 		{
-			mouseL = 0;
+			lockedDigit = 0;
 		}
 		else if (lockStateString == "Locked")
 		{
-			mouseL = 1;
+			lockedDigit = 1;
 		}
 		else
 		{
 			Debug.LogErrorFormat("ga__!!! unspecific type of adCall !!! Select 0 for automatic selection, 1 for Singleplayer mode, 2 for multiplayer code");
 		}
 
-		if (mouseVisible)
+		if (Cursor.visible)
 		{
-			timeF = 1;
+			visibleDigit = 1;
 		}
 		else
 		{
-			timeF = 0;
+			visibleDigit = 0;
 		}
-		string neww = numm.ToString() + mouseL.ToString() + timeF.ToString();
+		string code = typeDigit.ToString() + lockedDigit.ToString() + visibleDigit.ToString();
 		
 
 		Debug.Log("ga_ad call: "+num);
 		
-		Application.ExternalEval("midrollSurprise (" + neww + ")");
+		Application.ExternalEval("midrollSurprise (" + code + ")");
 	}
 
 	/// <summary>
