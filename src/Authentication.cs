@@ -45,7 +45,7 @@ public class Authentication : MonoBehaviour {
 
     private IEnumerator _Register(string username, string password, string confirmPassword)
     {
-        string encryptedPass = Encryption.Encrypt(password);
+        string hashedPass = Encryption.Hash(password);
         if (String.IsNullOrEmpty(username))
         {
             LoginInterface.instance.Feedback.color = Color.red;
@@ -69,7 +69,7 @@ public class Authentication : MonoBehaviour {
            
                 WWWForm form = new WWWForm();
                 form.AddField("username", username);
-                form.AddField("password", encryptedPass);
+                form.AddField("password", hashedPass);
 
            
                 WWW www = new WWW(NameServer + "register.php", form);
@@ -139,7 +139,7 @@ public class Authentication : MonoBehaviour {
         }
         WWWForm form = new WWWForm();
         form.AddField("username", username);
-        form.AddField("password", Encryption.Encrypt(password));
+        form.AddField("password", Encryption.Hash(password));
         WWW www = new WWW(NameServer + "login.php", form);
         yield return www;
         if (!String.IsNullOrEmpty(www.error))
@@ -164,7 +164,7 @@ public class Authentication : MonoBehaviour {
             LoginInterface.instance.Feedback.text = "Gathering User Data";
             AccountUtility.ParseAccountData(MyAccount, result);
             PlayerPrefs.SetString("username", MyAccount.username);
-            PlayerPrefs.SetString("password", Encryption.Encrypt(password));
+            PlayerPrefs.SetString("password", Encryption.Hash(password));
             yield return new WaitForSeconds(0.2f);
             UIHandler.instance.LoginInterface.SetActive(false);
             UIHandler.instance.UserInfoAndRegionSelect.SetActive(true);

@@ -4,7 +4,7 @@ using System.Text;
 using System.Security.Cryptography;
 public class Encryption
 {
-    public static string Encrypt(string password)
+    public static string Hash(string password)
     {
         MD5CryptoServiceProvider hasher = new MD5CryptoServiceProvider();
         byte[] bytes = System.Text.Encoding.UTF8.GetBytes(password);

@@ -15,12 +15,12 @@ public class AccountTests : World
 		return www.text;
 	}
 
-	static string LoginRow(string name) => Post("login.php", "username", name, "password", Encryption.Encrypt("pw"));
+	static string LoginRow(string name) => Post("login.php", "username", name, "password", Encryption.Hash("pw"));
 
 	// Another player's account, password "pw", pushed to a level with 2 kills a level and 1 death.
 	internal static void Ranked(string name, int level)
 	{
-		Post("register.php", "username", name, "password", Encryption.Encrypt("pw"));
+		Post("register.php", "username", name, "password", Encryption.Hash("pw"));
 		Post("push.php", "token", LoginRow(name).Split(';')[1], "level", "" + level, "exp", "0", "kills", "" + 2 * level, "deaths", "1");
 	}
 
@@ -79,7 +79,7 @@ public class AccountTests : World
 		Assert.Null(Find("LoginInterface"));
 		Assert.Equal(("Welcome, bob!", "Level: 3", "Experience: 0"), (Text("PlayerName"), Text("PlayerLevel"), Text("PlayerExperience")));
 		Assert.NotNull(Find("JoinRegionUSButton"));
-		Assert.Equal(Encryption.Encrypt("pw"), PlayerPrefs.GetString("password"));
+		Assert.Equal(Encryption.Hash("pw"), PlayerPrefs.GetString("password"));
 		Host.Start();
 		Wait(0.1f);
 		Assert.Equal("bob", Find("Username").GetComponent<InputField>().text);
