@@ -147,10 +147,7 @@ public class WeaponManager : MonoBehaviour {
                 {
                     if (allWeapons[i] != null)
                     {
-                        if (VehicleDetector.instance.CurrentVehicle == null)
-                        {
-                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[i].gameObject));
-                        }
+                        StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[i].gameObject));
                     }
 
                     index = i;
@@ -173,10 +170,7 @@ public class WeaponManager : MonoBehaviour {
                 {
                     if (allWeapons[nextIndex] != null)
                     {
-                        if (VehicleDetector.instance.CurrentVehicle == null)
-                        {
-                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
-                        }
+                        StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
                     }
 
                     index = nextIndex;
@@ -198,10 +192,7 @@ public class WeaponManager : MonoBehaviour {
                 {
                     if (allWeapons[nextIndex] != null)
                     {
-                        if (VehicleDetector.instance.CurrentVehicle == null)
-                        {
-                            StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
-                        }
+                        StartCoroutine(SwitchWeapons(allWeapons[index].gameObject, allWeapons[nextIndex].gameObject));
                     }
 
                     index = nextIndex;
