@@ -22,19 +22,7 @@ public class Bullet : MonoBehaviour
 		{
 			if (doDamage)
 			{
-				PlayerNetworkController player = hit.collider.GetComponentInParent<PlayerNetworkController>();
-				if (player != null && ((string)PhotonNetwork.room.customProperties["GameMode"] == "DM" || (string)PhotonNetwork.player.customProperties["TeamName"] != (string)player.photonView.owner.customProperties["TeamName"]))
-				{
-					player.GetComponent<PlayerDamage>().TotalDamage(damage, PhotonNetwork.player);
-				}
-				if (hit.collider.GetComponentInParent<VehicleDamage>() != null)
-				{
-					hit.collider.GetComponentInParent<VehicleDamage>().ApplyDamage(damage);
-				}
-				if (hit.collider.GetComponent<SpawnProtection>() != null)
-				{
-					hit.collider.GetComponent<SpawnProtection>().GetHit();
-				}
+				WeaponScript.DamageHit(hit, damage);
 			}
 			Destroy(gameObject);
 			return;

@@ -70,21 +70,30 @@ public class WeaponScript : MonoBehaviour {
 
 		if (Physics.Raycast(Camera.main.transform.position, Camera.main.transform.forward, out hit, range))
 		{
-			// The own avatar ignores raycasts, so any player hit is another one: an enemy in DM,
-			// in TDM only when on the other team.
-			PlayerDamage player = hit.collider.GetComponentInParent<PlayerDamage>();
-			if (player != null && ((string)PhotonNetwork.room.customProperties["GameMode"] == "DM" || (string)player.photonView.owner.customProperties["TeamName"] != (string)PhotonNetwork.player.customProperties["TeamName"]))
-			{
-				player.TotalDamage(damage, PhotonNetwork.player);
-			}
-			if (hit.collider.GetComponentInParent<VehicleDamage>() != null)
-			{
-				hit.collider.GetComponentInParent<VehicleDamage>().ApplyDamage(damage);
-			}
-			if (hit.collider.GetComponent<SpawnProtection>() != null)
-			{
-				hit.collider.GetComponent<SpawnProtection>().GetHit();
-			}
+			DamageHit(hit, damage);
+		}
+	}
+
+	/// <summary>
+	/// A shot's hit, also the helicopter gun's Bullet: damages a player, a vehicle, and flashes a
+	/// spawn shield.
+	/// </summary>
+	public static void DamageHit(RaycastHit hit, float damage)
+	{
+		// The own avatar ignores raycasts, so any player hit is another one: an enemy in DM,
+		// in TDM only when on the other team.
+		PlayerDamage player = hit.collider.GetComponentInParent<PlayerDamage>();
+		if (player != null && ((string)PhotonNetwork.room.customProperties["GameMode"] == "DM" || (string)player.photonView.owner.customProperties["TeamName"] != (string)PhotonNetwork.player.customProperties["TeamName"]))
+		{
+			player.TotalDamage(damage, PhotonNetwork.player);
+		}
+		if (hit.collider.GetComponentInParent<VehicleDamage>() != null)
+		{
+			hit.collider.GetComponentInParent<VehicleDamage>().ApplyDamage(damage);
+		}
+		if (hit.collider.GetComponent<SpawnProtection>() != null)
+		{
+			hit.collider.GetComponent<SpawnProtection>().GetHit();
 		}
 	}
 
