@@ -119,11 +119,7 @@ public static class MainScene
 
 		Prefabs.Part("Settings", null).AddComponent<Settings>();
 		Prefabs.Part("MenuButtonHandler", null).AddComponent<MenuButtonHandler>();
-		Prefabs.Label("PopupInfoMessage", null).gameObject.AddComponent<PopupInfoMessage>();
-		GameObject feedback = Prefabs.Part("IngameFeedback", null);
-		feedback.AddComponent<Image>();
-		feedback.AddComponent<IngameFeedback>();
-		Prefabs.Label("IngameFeedbackText", feedback.transform);
+		Prefabs.Popups(null);
 	}
 
 	static InputField Field(string name, Transform parent)

@@ -74,11 +74,7 @@ public static class MapScene
 		ui.VehicleScope = Prefabs.Part("VehicleScope", Hud).AddComponent<Image>();
 		ui.VehicleCrosshair.enabled = ui.ReloadingSprite.enabled = ui.VehicleScope.enabled = false;
 
-		Prefabs.Label("PopupInfoMessage", Hud).gameObject.AddComponent<PopupInfoMessage>();
-		GameObject feedback = Prefabs.Part("IngameFeedback", Hud);
-		feedback.AddComponent<Image>();
-		feedback.AddComponent<IngameFeedback>();
-		Prefabs.Label("IngameFeedbackText", feedback.transform);
+		Prefabs.Popups(Hud);
 
 		PlayerPrefabs.BuildHud(Hud);
 		PlayerPrefabs.BuildMapPart();

@@ -26,6 +26,16 @@ public static class Prefabs
 		return label;
 	}
 
+	// The popups that both scenes show: PopupInfoMessage and IngameFeedback.
+	public static void Popups(Transform parent)
+	{
+		Label("PopupInfoMessage", parent).gameObject.AddComponent<PopupInfoMessage>();
+		GameObject feedback = Part("IngameFeedback", parent);
+		feedback.AddComponent<Image>();
+		feedback.AddComponent<IngameFeedback>();
+		Label("IngameFeedbackText", feedback.transform);
+	}
+
 	public static MenuButton Button(ButtonAction action, Transform parent, string kind, string name = null)
 	{
 		GameObject go = Part(name ?? action + "Button", parent);
